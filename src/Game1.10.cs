@@ -225,7 +225,7 @@ namespace Blaster
 
             // Show Gestion Mode
 
-            if (G_Game_Mode == GAME_MODE_GESTION)
+            if (G_Game_Mode == GAME_MODE_GESTATION)
             {
                 float RandomBlink = 0;
                 // Below 30*60 counter units, the red countdown text is drawn 0.25 larger.

@@ -329,7 +329,7 @@ namespace Blaster
         {
             try
             {
-                string path = "Content\\LevelData\\" + LevelName + ".map";
+                string path = Path.Combine("Content", "LevelData", LevelName + ".map");
                 FileStream input = new FileStream(path, FileMode.Open, FileAccess.Read);
                 BinaryReader binaryReader = new BinaryReader(input);
                 try
@@ -397,7 +397,7 @@ namespace Blaster
         {
             try
             {
-                string path = "Content\\LevelData\\" + LevelName + ".map";
+                string path = Path.Combine("Content", "LevelData", LevelName + ".map");
                 // FileMode.Create truncates any existing map. A failure partway through leaves a
                 // partial file behind.
                 FileStream output = new FileStream(path, FileMode.Create);
@@ -900,6 +900,31 @@ namespace Blaster
             mapLayerValue <<= 32;
             mapLayerValue += (long)((ulong)num3);
             this.Map_Data[num, num2] = mapLayerValue;
+        }
+
+        /// <summary>
+        /// Reads one layer's byte of a cell, in block coordinates: layer 1 in bits 0-7, layer 0 in
+        /// bits 8-15, layer 2 in bits 16-23 and layer 3, the pickups, in bits 24-31, as
+        /// Paste_A_Block lays them out. Outside the map it gives 0.
+        /// </summary>
+        public int Get_A_Block(int Block_x, int Block_y, int Layer)
+        {
+            if (Block_x < 0 | Block_y < 0 | Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT) return 0;
+            return (int)((this.Map_Data[Block_x, Block_y] >> Block_Layer_Shift(Layer)) & 255L);
+        }
+
+        public void Set_A_Block(int Block_x, int Block_y, int Layer, int Image)
+        {
+            if (Block_x < 0 | Block_y < 0 | Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT) return;
+            int shift = Block_Layer_Shift(Layer);
+            this.Map_Data[Block_x, Block_y] = (this.Map_Data[Block_x, Block_y] & ~(255L << shift)) | ((long)(Image & 255) << shift);
+        }
+
+        private int Block_Layer_Shift(int Layer)
+        {
+            if (Layer == 0) return 8;
+            if (Layer == 1) return 0;
+            return Layer * 8;
         }
 
         private int Find_Baddie_Space()

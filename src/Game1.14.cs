@@ -354,7 +354,7 @@ namespace Blaster
 
         public Boolean Load_BaddieData(String LevelName)
         {
-            string Filename = "Content\\LevelData\\" + LevelName + ".bad";
+            string Filename = Path.Combine("Content", "LevelData", LevelName + ".bad");
             try
             {
                 FileStream stream = new FileStream(Filename, FileMode.Open, FileAccess.Read);
@@ -384,7 +384,7 @@ namespace Blaster
 
         public void Save_BaddieData(String LevelName)
         {
-            string Filename = "Content\\LevelData\\" + LevelName + ".bad";
+            string Filename = Path.Combine("Content", "LevelData", LevelName + ".bad");
             try
             {
                 Baddie_Classdata_To_RAW();

@@ -77,7 +77,7 @@ namespace Blaster
 		string Editor_Last_Command = "Welcome to the editor!";
 		int G_Particle_Count = 0;
 		int G_temp_test_mode = 0;
-		bool G_XBOX_MODE = true;
+		bool G_XBOX_MODE = false;
 		bool G_GAMETESTINGMODE = false;
 		bool G_GAME_IN_FULL_SCREEN = true;
 
@@ -245,6 +245,8 @@ namespace Blaster
 			// Multisampling and a depth buffer with stencil are requested before ApplyChanges so
 			// the device is created with them.
 			graphics.PreferMultiSampling = true;
+			// The preference asks for 4 samples, what the Xbox 360 gave; more may not be had.
+			graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
 			graphics.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
 			graphics.PreferredBackBufferWidth = SCREEN_WIDTH_ACTUAL;
 			graphics.PreferredBackBufferHeight = SCREEN_HEIGHT_ACTUAL;

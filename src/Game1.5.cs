@@ -284,7 +284,7 @@ namespace Blaster
             Player_Weapon_Ammo_Shotgun_Cartridge = 0;
             // Survival mode starts with full weapons and cartridges instead of the pistol-only
             // loadout.
-            if (G_Game_Mode == GAME_MODE_GESTATE)
+            if (G_Game_Mode == GAME_MODE_GESTATION)
             {
                 Player_Weapon_Ammo_Rifle = 99;
                 Player_Weapon_Ammo_Shotgun = 10;
@@ -311,7 +311,7 @@ namespace Blaster
 
             GameAudio.Music_SetTrack(2);
 
-            if (G_Game_Mode == GAME_MODE_GESTATE)
+            if (G_Game_Mode == GAME_MODE_GESTATION)
             {
                 G_GestionMode_Countup = 0;
                 // Survival time limit is 60 x 60 updates, one minute at 60 updates per second.
@@ -385,7 +385,7 @@ namespace Blaster
 
                 // A level ends once no baddies remain, and the end animation is started only once
                 // because it must still be -1.
-                if (G_Baddies_Count <= 0 && Player_EndOfLevel_Anim == -1 && G_Game_Mode != GAME_MODE_GESTATE)
+                if (G_Baddies_Count <= 0 && Player_EndOfLevel_Anim == -1 && G_Game_Mode != GAME_MODE_GESTATION)
                 {
                     Player_EndOfLevel_Anim = 0;  //   Start end of level
                 }
@@ -393,7 +393,7 @@ namespace Blaster
             GameStarting_Countdown--;
 
 
-            if(G_Game_Mode==GAME_MODE_GESTATE)
+            if(G_Game_Mode==GAME_MODE_GESTATION)
             {
                 G_GestionMode_Countup++;
                 G_GestionMode_Countdown--;

@@ -12,7 +12,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 using Microsoft.Xna.Framework.Storage;
-using GameAudio = Blaster.SoundsManager;
 using SkinnedModel;
 
 

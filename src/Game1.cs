@@ -54,6 +54,19 @@ namespace Blaster
         private const int SCREEN_HEIGHT_ACTUAL = 720;
         private const int BADDIE_MAX_DATA = 200;
         private const float MAX_PLAYER_ANIM_WALK_FRAME = 16.0f;
+        private const int C_MAP_BLOCK_SIZE = 64;
+        // World units per map block, the same 64 as the map's pixel blocks.
+        private const int LevelSize = 64;
+        // Tiles across and down one 1280x720 screen, plus one for the part-tile at the edges.
+        private const int G_MAP_X_PlusOneScreen = SCREEN_WIDTH_ACTUAL / C_MAP_BLOCK_SIZE + 1;
+        private const int G_MAP_Y_PlusOneScreen = SCREEN_HEIGHT_ACTUAL / C_MAP_BLOCK_SIZE + 1;
+        // Texture slot of the first backdrop; the graphics set is added to it.
+        private const int Surface_BkGround_1 = 20;
+        // Values of Player_Weapon_Primary.
+        private const int WEAPON_PRIMARY_FIST = 0;
+        private const int WEAPON_PRIMARY_RIFLE = 1;
+        private const int WEAPON_PRIMARY_PISTOL = 2;
+        private const int WEAPON_PRIMARY_SHOTGUN = 3;
 
 
         private Matrix[] G_boneTransforms;
@@ -407,10 +420,9 @@ namespace Blaster
                     G_Game_Mode = GAME_MODE_CAMPAIGN;
                     G_GameLevel = 1;
                     Game_State_Previous = Game_State;
-                    // Sets Game_State to GAME_MODE_CAMPAIGN (100), the same number as
-                    // GAME_STATE_GAME_INTRO, so campaign start goes straight to the intro state
-                    // unless a save exists.
-                    Game_State = GAME_MODE_CAMPAIGN;
+                    // Campaign start loads level 1, which saves and shows the intro, unless a
+                    // save exists.
+                    Game_State = GAME_STATE_GAME_INIT;
                     if (Do_Check_If_A_LoadGame_Available(G_Storage_Selected_Device))
                     {
                         Game_State = GAME_STATE_GAME_INIT_AFTER_MAINMENU;
