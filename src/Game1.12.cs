@@ -466,9 +466,9 @@ namespace Blaster
                 if (G_Game_Mode == 200) MaxPlayerSeenDistance = 960;        // Greater vision radius for playing in editor
 
 
-                // Steering happens only when the player is outside the sight distance. Within it,
+                // Steering happens only when the player is within the sight distance. Outside it,
                 // the alien does not move this frame.
-                if (!(tmpBaddiePlayer_Dist.Length() < MaxPlayerSeenDistance))
+                if (tmpBaddiePlayer_Dist.Length() < MaxPlayerSeenDistance)
                 {
                     // While the override countdown runs, a random direction replaces the player
                     // direction. When it reaches 0 there is a 10% chance to re-arm it for 20-49
@@ -557,7 +557,7 @@ namespace Blaster
                 }
 
                 // Moving less than 0.02 counts as stuck. This includes every frame the player is
-                // in sight. A new override of 30-119 frames is armed, or a running one is halved
+                // out of sight. A new override of 30-119 frames is armed, or a running one is halved
                 // and reduced by one, so 40 becomes 19.
                 if ((tmpNewCoords - OldCoords).Length() < 0.02f)
                 {

@@ -11,7 +11,7 @@ namespace Blaster
         private const float C_PAD_TURN_SPEED = 0.05f;
         private const float C_KEY_TURN_SPEED = 0.04f;
         // How far ahead of the player a wall stops a step, in map pixels.
-        private const float C_PLAYER_RADIUS = 16f;
+        private const float C_PLAYER_RADIUS = 10f;
 
         protected override void Draw(GameTime gameTime)
         {
@@ -24,7 +24,7 @@ namespace Blaster
                 case GAME_STATE_MENU_MAIN: Draw_3D(); Draw_GAME_STATE_MENU_MAIN(); break;
                 case GAME_STATE_MENU_CONTROLS: Draw_GAME_STATE_MENU_CONTROLS(); break;
                 case GAME_STATE_MENU_CREDITS: GraphicsDevice.Clear(Color.Black); Draw_GAME_STATE_MENU_CREDITS(); break;
-                case GAME_STATE_MENU_USERSETUP: GraphicsDevice.Clear(Color.Black); Draw_GAME_STATE_MENU_USERSETUP(); break;
+                case GAME_STATE_MENU_USERSETUP: Draw_GAME_STATE_MENU_USERSETUP(); break;
 
                 case GAME_STATE_GAME_INIT_AFTER_MAINMENU: GraphicsDevice.Clear(Color.Black); Draw_GAME_STATE_INIT_AFTER_MAINMENU(); break;
 

@@ -79,7 +79,7 @@ namespace Blaster
 		int G_temp_test_mode = 0;
 		bool G_XBOX_MODE = false;
 		bool G_GAMETESTINGMODE = false;
-		bool G_GAME_IN_FULL_SCREEN = true;
+		bool G_GAME_IN_FULL_SCREEN = false;
 
 		float G_HUD_Baddie_Counter_Shaker = 0;
 

@@ -524,13 +524,14 @@ namespace Blaster
             int by = (int)(Player_Y / 64);
 
             // -1 means no death animation is running. This check makes the death start only once,
-            // and pushing health to -10 keeps it dead.
+            // and pushing health to -10 keeps it dead. Each death takes one life.
             if (Player_Death_Anim == -1)
             {
                 if (Player_Health <= 0)
                 {
 
                     Player_Death_Anim = 0; Player_Health=-10;
+                    Player_Lives--;
 
 
                 }

@@ -45,7 +45,8 @@ namespace Blaster
 			}
 
 			//---
-			GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, background_color, 100, 0);
+			// Depth clears to the far plane, 1; OpenGL does not clamp a larger value the way XNA did.
+			GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, background_color, 1, 0);
 			//---
 			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, DepthStencilState.Default, null);
 			spriteBatch.End();
@@ -595,7 +596,7 @@ namespace Blaster
 				world_rotation = Matrix.CreateFromYawPitchRoll(-Player_Facing_Angle, MathHelper.ToRadians(-Player_UpDown_Angle + Player_Weapon_Recoil * -10), 0);
 			}
 			///---
-			GraphicsDevice.Clear(ClearOptions.DepthBuffer, background_color, 100, 0);//we need do a z clear from now on....
+			GraphicsDevice.Clear(ClearOptions.DepthBuffer, background_color, 1, 0);//we need do a z clear from now on....
 			//--- weapon muzzle flashing ---
 			if(Player_Muzzle_Flashing > 0)
 			{
