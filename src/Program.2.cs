@@ -14,7 +14,9 @@ namespace Blaster {
                 }
             } catch (Exception ex) {
                 // A second Game instance is run to show the error, so the failure can be read on
-                // screen.
+                // screen. MonoGame keeps the first game's GL context queued for deletion on the
+                // display that SDL closed with it, which would crash the second; it is dropped.
+                ((System.Collections.IList)typeof(GraphicsDevice).GetField("_disposeContexts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
                 using (CrashDebugGame crashGame = new CrashDebugGame(ex)) {
                     crashGame.Run();
                 }
