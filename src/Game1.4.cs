@@ -245,8 +245,9 @@ namespace Blaster
 			// Multisampling and a depth buffer with stencil are requested before ApplyChanges so
 			// the device is created with them.
 			graphics.PreferMultiSampling = true;
-			// The preference asks for 4 samples, what the Xbox 360 gave; more may not be had.
-			graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
+			// The preference stays, but no samples are asked for: MonoGame asks for 32, which Mesa
+			// cannot give, and Mesa's software renderer crashes now and then drawing with 2 or 4.
+			graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 0;
 			graphics.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
 			graphics.PreferredBackBufferWidth = SCREEN_WIDTH_ACTUAL;
 			graphics.PreferredBackBufferHeight = SCREEN_HEIGHT_ACTUAL;

@@ -105,7 +105,9 @@ namespace Blaster
                 if (G_BOSS_ActiveBossCounter != 0 && Player_Weapon_Ammo_Rifle == 0)
                 { Player_Weapon_BulletType = 1; Player_Weapon_Ammo_Rifle = 100; }
                 
-                // Lives are clamped to 0 so the game over screen never shows a negative count.
+                // Each death takes a life. Lives are clamped to 0 so the game over screen never
+                // shows a negative count.
+                Player_Lives--;
                 if (Player_Lives <= 0)
                 {
                     GameAudio.Play(410);
@@ -524,14 +526,13 @@ namespace Blaster
             int by = (int)(Player_Y / 64);
 
             // -1 means no death animation is running. This check makes the death start only once,
-            // and pushing health to -10 keeps it dead. Each death takes one life.
+            // and pushing health to -10 keeps it dead.
             if (Player_Death_Anim == -1)
             {
                 if (Player_Health <= 0)
                 {
 
                     Player_Death_Anim = 0; Player_Health=-10;
-                    Player_Lives--;
 
 
                 }

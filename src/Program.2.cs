@@ -38,7 +38,7 @@ namespace Blaster {
             graphics.PreferredBackBufferHeight = 720;
             graphics.IsFullScreen = false;
             graphics.PreferMultiSampling = true;
-            graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
+            graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 0;
             // Changes are applied in the constructor so the 1280x720 windowed mode is set before
             // the device draws.
             graphics.ApplyChanges();

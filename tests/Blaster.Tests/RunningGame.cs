@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static Blaster.Tests.GameAccess;
@@ -26,6 +27,11 @@ namespace Blaster.Tests
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             Game = new Game1();
             Game.IsFixedTimeStep = false;
+            // A small back buffer keeps the software renderer quick; the game draws as it would.
+            var graphics = Get<GraphicsDeviceManager>(Game, "graphics");
+            graphics.PreferredBackBufferWidth = 320;
+            graphics.PreferredBackBufferHeight = 180;
+            graphics.ApplyChanges();
             Frame();
         }
 
