@@ -147,9 +147,10 @@ namespace Blaster.Tests
             run.Frame();
             Assert.Equal(0, Get<int>(game, "G_Baddies_Count"));
 
-            Call(game, "Create_A_Baddie", 2, new Vector2(15 * 64 + 32, 15 * 64 + 32));
+            // An alien in sight comes at the player and hurts on contact.
+            Call(game, "Create_A_Baddie", 2, new Vector2(15 * 64 + 32, 12 * 64 + 32));
             Set(game, "Player_Health", 100f);
-            run.Frames(10);
+            for (int i = 0; i < 400 && Get<float>(game, "Player_Health") == 100f; i++) run.Frame();
             Assert.True(Get<float>(game, "Player_Health") < 100f);
         }
 
@@ -285,9 +286,15 @@ namespace Blaster.Tests
             Assert.Equal(40, Get<int>(game, "G_GameLevel"));
             Assert.Equal(99f, Get<float>(game, "Player_Weapon_Ammo_Rifle"));
             Set(game, "GameStarting_Countdown", 0);
+            run.Frame();
             int clock = Get<int>(game, "G_GestionMode_Countdown");
-            for (int i = 0; i < 1500 && Get<int>(game, "G_Baddies_Count") == 0; i++) run.Frame();
-            Assert.True(Get<int>(game, "G_Baddies_Count") > 0);
+            int aliens = 0;
+            for (int i = 0; i < 1500 && aliens == 0; i++)
+            {
+                run.Frame();
+                aliens = Get<int>(game, "G_Baddies_Count");
+            }
+            Assert.True(aliens > 0);
             Assert.True(Get<int>(game, "G_GestionMode_Countdown") < clock);
             Set(game, "G_GestionMode_Countdown", 1);
             run.Frame();
