@@ -76,12 +76,7 @@ namespace Blaster.Tests
         [Fact]
         public void The_editor_opens_from_play_and_its_keys_save_clear_and_load_the_level()
         {
-            Set(game, "G_Game_Mode", 100);
-            Set(game, "G_GameLevel", 1);
-            Set(game, "G_Draw_LoadingDotsCounter", 1);
-            Set(game, "Game_State", 95);
-            run.Frame();
-            run.Press(Keys.A);
+            run.PlayLevelOne();
             string dir = InTempFolder();
             run.Press(Keys.F1);
             Assert.Equal(500, run.State);

@@ -24,12 +24,7 @@ namespace Blaster.Tests
         /// <summary>Campaign level 1 in play, the player at the given block facing the angle.</summary>
         void Play(int blockX, int blockY, float facing)
         {
-            Set(game, "G_Game_Mode", 100);
-            Set(game, "G_GameLevel", 1);
-            Set(game, "G_Draw_LoadingDotsCounter", 1);
-            Set(game, "Game_State", 95);
-            run.Frame();
-            run.Press(Keys.A);
+            run.PlayLevelOne();
             Assert.Equal(110, run.State);
             Set(game, "GameStarting_Countdown", 0);
             Place(blockX * 64 + 32, blockY * 64 + 32, facing);

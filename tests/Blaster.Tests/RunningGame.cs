@@ -66,6 +66,17 @@ namespace Blaster.Tests
             Frame();
         }
 
+        /// <summary>Campaign level 1 loaded through the level start, the intro passed with A.</summary>
+        public void PlayLevelOne()
+        {
+            Set(Game, "G_Game_Mode", 100);
+            Set(Game, "G_GameLevel", 1);
+            Set(Game, "G_Draw_LoadingDotsCounter", 1);
+            Set(Game, "Game_State", 95);
+            Frame();
+            Press(Keys.A);
+        }
+
         public void Dispose()
         {
             Game.Dispose();
