@@ -177,7 +177,7 @@ namespace Blaster.Tests
             run.Frames(40);
             Assert.NotEqual(0, Call(game, "Check_Map_Collision", 20 * 64 + 32, 14 * 64 + 32));
 
-            Place(19 * 64 + 54, 12 * 64 + 32, MathHelper.PiOver2);
+            Place(19 * 64 + 54, 11 * 64 + 32, MathHelper.PiOver2);
             run.Press(Keys.A);
             Assert.Equal(0, Call(game, "GetBlock_Sw", 20 * 64, 14 * 64));
 
