@@ -46,6 +46,23 @@ namespace Blaster.Tests
         }
     }
 
+    public class EditorScrollTests
+    {
+        [Fact]
+        public void The_mouse_past_the_window_edge_scrolls_the_map_a_block_a_frame()
+        {
+            var game = Bare();
+            Set(game, "Game_State", 500);
+            Set(game, "Player_X", 2000f);
+            Set(game, "Player_Y", 1000f);
+            Set(game, "Mouse_Current", new MouseState(-5, 300, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+            Call(game, "Update_Editor_Input");
+            Assert.Equal(1936f, Get<float>(game, "Player_X"));
+            Assert.Equal(1280, Get<int>(game, "G_Map_Draw_Start_X"));
+            Assert.Equal(640, Get<int>(game, "G_Map_Draw_Start_Y"));
+        }
+    }
+
     [Collection("game")]
     public class EditorTests
     {
