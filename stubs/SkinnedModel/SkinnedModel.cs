@@ -75,9 +75,6 @@ namespace SkinnedModel
 
         public AnimationPlayer(SkinningData skinningData)
         {
-            if (skinningData == null)
-                throw new ArgumentNullException("skinningData");
-
             this.skinningData = skinningData;
             int count = skinningData.BindPose.Count;
             boneTransforms = new Matrix[count];
@@ -89,9 +86,6 @@ namespace SkinnedModel
 
         public void StartClip(AnimationClip clip)
         {
-            if (clip == null)
-                throw new ArgumentNullException("clip");
-
             currentClip = clip;
             currentTime = TimeSpan.Zero;
             currentKeyframe = 0;
@@ -120,9 +114,6 @@ namespace SkinnedModel
 
         void UpdateBoneTransforms(TimeSpan time, bool relativeToCurrentTime)
         {
-            if (currentClip == null)
-                throw new InvalidOperationException("AnimationPlayer.Update was called before StartClip.");
-
             if (relativeToCurrentTime)
                 time += currentTime;
 
