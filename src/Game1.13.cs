@@ -1123,16 +1123,14 @@ namespace Blaster
                     Baddie_Data[counter].Frame_Walk_Anim += 0.5f;
                     if (Baddie_Data[counter].Frame_Walk_Anim >= MAX_PLAYER_ANIM_WALK_FRAME) Baddie_Data[counter].Frame_Walk_Anim = 0f;
                 }
+            }
 
-                // Check if Baddie is Dead on Health
-                if (Baddie_Data[counter].Health < 0f)
-                {
-                    // Collapse Baddie Mesh
-                    ally_image = 0;
-                    // Death is checked only in mode 2, so a civilian in mode 0 or 1 keeps its
-                    // image even when Health drops below 0.
-                    Create_A_Particle_Baddie_Split_1(counter);
-                }
+            // Check if Baddie is Dead on Health, whatever the mode
+            if (Baddie_Data[counter].Health < 0f)
+            {
+                // Collapse Baddie Mesh
+                ally_image = 0;
+                Create_A_Particle_Baddie_Split_1(counter);
             }
 
             // Update Updated Info on Baddies

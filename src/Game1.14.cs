@@ -285,7 +285,7 @@ namespace Blaster
                 Raw_Data = Baddie_Data[counter].Image;
                 if (Baddie_Data[counter].IsAlive == false) Raw_Data = 0;
 
-                DATA1 = (uint)(Baddie_Data[counter].Image);
+                DATA1 = (uint)(Raw_Data);
                 DATA1 = DATA1 + ((uint)(Baddie_Data[counter].Face_Direction + 1) << 8);
                 DATA2 = (uint)(((int)Baddie_Data[counter].Coords.X) + ((int)Baddie_Data[counter].Coords.Y << 16));
                 Raw_Data = DATA2;
@@ -382,7 +382,7 @@ namespace Blaster
         }
 
 
-        public void Save_BaddieData(String LevelName)
+        public Boolean Save_BaddieData(String LevelName)
         {
             string Filename = Path.Combine("Content", "LevelData", LevelName + ".bad");
             try
@@ -407,7 +407,9 @@ namespace Blaster
             catch (Exception ex)
             {
                 string Error_Message = ex.Message;
+                return false;
             }
+            return true;
         }
 
         void Draw_A_Baddie(int Image, int Screen_X, int Screen_Y, Color Baddie_Color, float RotationAngleDegrees)
@@ -444,7 +446,7 @@ namespace Blaster
 
             if (Image == 1)
             {
-                RotationAngleDegrees = RotationAngleDegrees + 90.0f;
+                RotationAngleDegrees = RotationAngleDegrees + MathHelper.ToRadians(90.0f);
                 Sprite_Map = 80;
                 SourceRect_Width = 128;
                 SourceRect_Height = 128;
@@ -457,7 +459,7 @@ namespace Blaster
 
             if (Image == 2)
             {
-                RotationAngleDegrees = RotationAngleDegrees + 90.0f;
+                RotationAngleDegrees = RotationAngleDegrees + MathHelper.ToRadians(90.0f);
                 Sprite_Map = 81;
                 SourceRect_Width = 256;
                 SourceRect_Height = 128;
@@ -470,7 +472,7 @@ namespace Blaster
 
             if (Image == 3)
             {
-                RotationAngleDegrees = RotationAngleDegrees + (-90);
+                RotationAngleDegrees = RotationAngleDegrees + MathHelper.ToRadians(-90);
                 Sprite_Map = 80;
                 SourceRect_Width = 256;
                 SourceRect_Height = 128;

@@ -461,22 +461,22 @@ namespace Blaster
             // Each map cell packs one tile index per byte: Mid in bits 0-7, Fore in bits 8-15,
             // Back in bits 16-23 and layer 3 in bits 24 and up. Each branch clears its own byte
             // with a mask, then adds the new index shifted into place. For example, image 5 on
-            // Fore gives (tt & 0xFF00FF) + 1280, so 0x05 lands in bits 8-15. The index is added
+            // Fore gives (tt & ~0xFF00) + 1280, so 0x05 lands in bits 8-15. The index is added
             // unmasked, so a value above 255 carries into the next layer's byte.
             long tt = Map_Data[Mouse_Block_x, Mouse_Block_y];
             if (Editor_Block_Layer == 0) // Fore
             {
-                tt = tt & 0xFF00FF;
+                tt = tt & ~0xFF00L;
                 tt = tt + (Editor_Block_Image * 256);
             }
             if (Editor_Block_Layer == 1) // Mid
             {
-                tt = tt & 0xFFFF00;
+                tt = tt & ~0xFFL;
                 tt = tt + (Editor_Block_Image);
             }
             if (Editor_Block_Layer == 2) // Back
             {
-                tt = tt & 0x0000FFFF;
+                tt = tt & ~0xFF0000L;
                 tt = tt + ((Editor_Block_Image * 256) * 256);
             }
             if (Editor_Block_Layer == 3)

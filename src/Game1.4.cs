@@ -627,9 +627,10 @@ namespace Blaster
                     TY = I / 16 * 64;
                     TW = 64;
                     TH = 64;
-                    // Size is truncated to whole pixels and drawn square. A size below 1, such as
-                    // the 0.6 cap on debris, gives a width of 0 here.
-                    Wid = ( int ) Particle_Data[ N ].Size;
+                    // Size is in whole pixels and drawn square. A size below 1, such as the 0.6
+                    // cap on debris, is a scale of the 64x64 cell, as Draw_3D_Particles scales a
+                    // one-block model by it, so debris at 0.6 is 38 pixels wide.
+                    Wid = ( int ) ( Particle_Data[ N ].Size < 1 ? Particle_Data[ N ].Size * 64 : Particle_Data[ N ].Size );
                     Heig = Wid;
 
                     //Water splash particle

@@ -4,6 +4,8 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 namespace Blaster {
+    // Builds for Windows or the Xbox start through Program.cs instead.
+#if !(WINDOWS || XBOX)
     static class Program {
         static void Main(string[] args) {
             // Any exception escaping the main game's Run ends up here. The using block has already
@@ -23,6 +25,7 @@ namespace Blaster {
             }
         }
     }
+#endif
 
     public class CrashDebugGame : Game {
         GraphicsDeviceManager graphics;

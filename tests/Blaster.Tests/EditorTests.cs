@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static Blaster.Tests.GameAccess;
@@ -16,7 +17,8 @@ namespace Blaster.Tests
             Set(game, "Editor_SxSyCoords", new Vector2(3, 4));
             Set(game, "Editor_Sw_Value", 2);
             Set(game, "Editor_NG_Value", 6);
-            foreach (var (layer, image) in new[] { (0, 5), (1, 7), (2, 9), (3, 16) })
+            // Layer 3 goes first: painting the other layers over it keeps its pickup.
+            foreach (var (layer, image) in new[] { (3, 16), (0, 5), (1, 7), (2, 9) })
             {
                 Set(game, "Editor_Block_Layer", layer);
                 Set(game, "Editor_Block_Image", image);
@@ -88,6 +90,23 @@ namespace Blaster.Tests
             Assert.True(baddies[1].IsAlive);
             Assert.Equal(0, baddies[2].Image);
             Assert.False((bool)Call(game, "Load_BaddieData", "Level48"));
+        }
+
+        [Fact]
+        public void A_baddie_sprite_is_turned_a_quarter_turn_about_its_centre()
+        {
+            var device = game.GraphicsDevice;
+            var target = new RenderTarget2D(device, 128, 128);
+            device.SetRenderTarget(target);
+            device.Clear(Color.Black);
+            // Image 2 is drawn 64 wide and 32 high; turned a quarter, it stands 32 wide, 64 high.
+            Call(game, "Draw_A_Baddie", 2, 64, 64, Color.White, 0f);
+            device.SetRenderTarget(null);
+            var pixels = new Color[128 * 128];
+            target.GetData(pixels);
+            target.Dispose();
+            Assert.NotEqual(Color.Black, pixels[(64 + 30) * 128 + 64 + 14]);
+            Assert.Equal(Color.Black, pixels[64 * 128 + 64 + 30]);
         }
 
         [Fact]
