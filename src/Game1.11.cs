@@ -393,7 +393,7 @@ namespace Blaster
             return true;
         }
 
-        public void Save_LevelData(string LevelName)
+        public bool Save_LevelData(string LevelName)
         {
             try
             {
@@ -428,9 +428,11 @@ namespace Blaster
             }
             catch (Exception ex)
             {
-                // Errors are swallowed, so the caller cannot tell whether the save succeeded.
+                // The caller is told that the save failed.
                 string message = ex.Message;
+                return false;
             }
+            return true;
         }
 
         private void Print(int Scr_X, int Scr_Y, string Text, Color Text_Color)
@@ -512,10 +514,9 @@ namespace Blaster
             {
                 return 0;
             }
-            // The cast to int keeps only the low 32 bits, and % 256 then gives the layer-1 tile
-            // index, from 0 to 255. Casting to int before the modulo keeps the pickup byte (bits
-            // 24-31) out of this value.
-            int num4 = (int)this.Map_Data[num2, num3] % 256;
+            // The mask keeps the low byte, the layer-1 tile index, from 0 to 255, whatever the
+            // pickup byte (bits 24-31) and the NG byte hold.
+            int num4 = (int)(this.Map_Data[num2, num3] & 255L);
             if (num4 == 0)
             {
                 return 0;
@@ -572,12 +573,12 @@ namespace Blaster
             {
                 return 0;
             }
-            int num4 = (int)this.Map_Data[num2, num3] % 256;
+            int num4 = (int)(this.Map_Data[num2, num3] & 255L);
             if (num4 == 0)
             {
                 return 0;
             }
-            // The % 256 above already keeps num4 below 256, so this test can never pass.
+            // The mask above already keeps num4 below 256, so this test can never pass.
             if (num4 >= 256)
             {
                 return 0;
@@ -870,9 +871,8 @@ namespace Blaster
             }
             num = this.Map_Data[num2, num3];
             num >>= 32;
-            // The mask selects bits 56-63 of the cell. Because the cast to int happens before the
-            // shift, a byte of 128 or more comes back negative; for example 0x80 gives -128.
-            int result = (int)(num & 4278190080L) >> 24;
+            // The mask selects bits 56-63 of the cell, shifted down to 0-255.
+            int result = (int)((num & 4278190080L) >> 24);
             return result;
         }
 

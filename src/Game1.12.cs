@@ -602,9 +602,9 @@ namespace Blaster
                         {
                             if (G_Random.Next(1000) < 800)
                             {
-                                if (tmpAnimFrame == 1) GameAudio.Play(600);
+                                if (tmpAnimFrame == 1) GameAudio.Play(620);
 
-                                if (tmpAnimFrame == 8) GameAudio.Play(610);
+                                if (tmpAnimFrame == 8) GameAudio.Play(630);
                             }
 
                         }

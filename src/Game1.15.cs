@@ -127,8 +127,8 @@ namespace Blaster
 		    // Baddie Anim effects triggered at particular frames 600
 		    public const int BADDIE_1_FRAME_1 = 600;
 		    public const int BADDIE_1_FRAME_8 = 610;
-		    public const int BADDIE_7_FRAME_1 = 600;
-		    public const int BADDIE_7_FRAME_8 = 610;
+		    public const int BADDIE_7_FRAME_1 = 620;
+		    public const int BADDIE_7_FRAME_8 = 630;
 		
 		
 		    // AMBIENT

@@ -198,10 +198,10 @@ namespace Blaster
 
             if (Keys_Current.IsKeyDown(Keys.S) & Keys_Current.IsKeyDown(Keys.LeftShift))
             {
-                Save_LevelData("Level" + Editor_LevelNumber);
-                Save_BaddieData("Level" + Editor_LevelNumber);
+                bool Saved = Save_LevelData("Level" + Editor_LevelNumber);
+                Saved &= Save_BaddieData("Level" + Editor_LevelNumber);
 
-                Editor_Last_Command = "Saved Level Data Level " + Editor_LevelNumber;
+                Editor_Last_Command = (Saved ? "Saved" : "Could not save") + " Level Data Level " + Editor_LevelNumber;
             }
 
             // Scrolling the wheel by more than 25 units in a frame counts as a minus or plus

@@ -422,8 +422,8 @@ namespace Blaster
                     {
                         Vector2 V = new Vector2(Player_X, Player_Y);
                         // D is a random offset of up to three blocks on each axis. If both random
-                        // parts come out zero, Normalize divides by zero length and F is not a
-                        // usable direction.
+                        // parts come out zero, D has no direction to push along, and the spawn is
+                        // skipped below.
                         Vector2 D = new Vector2(G_Random.Next(-LevelSize, LevelSize) * 3, G_Random.Next(-LevelSize, LevelSize) * 3);
 
                         // F pushes the spawn a further three blocks out along the same direction,
@@ -448,7 +448,7 @@ namespace Blaster
                         // Only spawn when the block under the point on layer 1 is empty, so
                         // enemies are not placed inside walls. A blocked point simply skips this
                         // frame's spawn.
-                        if (Get_A_Block((int)(V.X / T), (int)(V.Y / T), 1) == 0)
+                        if (D != Vector2.Zero && Get_A_Block((int)(V.X / T), (int)(V.Y / T), 1) == 0)
                         {
                             Create_A_Baddie(GrowType, V);
                         }

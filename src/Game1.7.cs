@@ -303,10 +303,9 @@ namespace Blaster
 										{
 											level_end_bonus.X = 30;
 											level_end_bonus.Y += 3;
-											// Y rises by 3 from 0 (0, 3, 6, 9), so it never equals
-											// 8 here and this sound does not play in this branch.
-											// The sibling device below adds 8 and does hit 8.
-											if(level_end_bonus.Y == 8) GameAudio.Play(10000);
+											// Y rises by 3 from 0 (3, 6, 9), so the sound plays on
+											// the first step, as the sibling device below does at 8.
+											if(level_end_bonus.Y == 3) GameAudio.Play(10000);
 											if(level_end_bonus.Y > 200) 
 											{
 												level_end_bonus.X = 25;
