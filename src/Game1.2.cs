@@ -39,8 +39,8 @@ namespace Blaster
             if (Player_X < 0) Player_X = 0;
             if (Player_X > 12800) Player_X = 12800;
 
-            Print_Text(Game1.GAME_STATE_GAME_COMPLETED, 75, "ALIEN", Color.Red, 1.0f, 1, 0);
-            Print_Text(450, Game1.GAME_STATE_GAME_OUTRO + (int)(Scale_of_Title_Text * 32), "OVERKILL", Color.White, Scale_of_Title_Text, 1, 0);
+            Print_Text(170, 75, "ALIEN", Color.Red, 1.0f, 1, 0);
+            Print_Text(450, 165 + (int)(Scale_of_Title_Text * 32), "OVERKILL", Color.White, Scale_of_Title_Text, 1, 0);
 
             float Math_Wave_Y;
             Math_Wave_Y = (float)(Math.Sin(MathHelper.ToRadians(G_Frame_Counter / 2)) * 4000);
@@ -71,7 +71,7 @@ namespace Blaster
             string DrawCampaignText;
             DrawCampaignText = "CAMPAIGN";
             // Game mode 200 is shown as GESTATION.
-            if (G_Game_Mode == 200) DrawCampaignText = "GESTATION";
+            if (G_Game_Mode == GAME_MODE_GESTATION) DrawCampaignText = "GESTATION";
 
             string DrawText;
             DrawText = "";
@@ -106,11 +106,11 @@ namespace Blaster
             C7 = C1;
             if (G_Menu_SelectedOption == 6) C7 = C2;
 
-            Print_Text(280, 370, "CAMPAIGN MODE", C3, 0.45f + (float)(Menu_Title_Bounce_X / 700), 1, 0);
-            Print_Text(280, 450, "GESTATION MODE", C4, 0.45f + (float)(Menu_Title_Bounce_X / 700), 1, 0);
-            Print_Text(280, 530, "CONTROLS", C5, 0.24f + (float)(Menu_Title_Bounce_X / 700), 1, 0);
-            Print_Text(280, 580, "CREDITS", C6, 0.24f + (float)(Menu_Title_Bounce_X / 700), 1, 0);
-            Print_Text(280, 630, "QUIT GAME", C8, 0.20f + (float)(Menu_Title_Bounce_X / 700), 1, 0);
+            Print_Text(280, 370, "CAMPAIGN MODE", C3, 0.45f + Menu_Title_Bounce_X / 700, 1, 0);
+            Print_Text(280, 450, "GESTATION MODE", C4, 0.45f + Menu_Title_Bounce_X / 700, 1, 0);
+            Print_Text(280, 530, "CONTROLS", C5, 0.24f + Menu_Title_Bounce_X / 700, 1, 0);
+            Print_Text(280, 580, "CREDITS", C6, 0.24f + Menu_Title_Bounce_X / 700, 1, 0);
+            Print_Text(280, 630, "QUIT GAME", C8, 0.20f + Menu_Title_Bounce_X / 700, 1, 0);
 
             Print_Text(550, 570, DrawText, Color.GreenYellow, 0.2f, 1, 0);
 
@@ -141,16 +141,16 @@ namespace Blaster
             // FX_State is 1 for 5 of every 30 frames, giving a short periodic flash.
             if (G_Frame_Counter / 5 % 6 == 0) FX_State = 1;
 
-            string YState;
-            YState = "OFF";
-            if (G_Rumble_PowerOnOff != 0) YState = "ON";
+            string Rumble_State;
+            Rumble_State = "OFF";
+            if (G_Rumble_PowerOnOff != 0) Rumble_State = "ON";
 
             string InvertState;
             InvertState = "NO";
             if (G_Invert_Y_Axis == 0) InvertState = "YES";
 
             Print_Text(70, 295, "y  INVERT Y: " + InvertState, Color.White, 0.38f, FX_State, 1);
-            Print_Text(70, 365, "x  RUMBLE: " + YState, Color.White, 0.38f, FX_State, 1);
+            Print_Text(70, 365, "x  RUMBLE: " + Rumble_State, Color.White, 0.38f, FX_State, 1);
 
         }
 
@@ -175,7 +175,7 @@ namespace Blaster
             Print_Text(100, 120, "P I X E L F O R G E", Color.LawnGreen, 0.8f, 1, 1);
 
             int Menu_Title_Bounce_X;
-            Menu_Title_Bounce_X = (int)(5 * Math.Sin(MathHelper.ToRadians(Game1.GAME_STATE_PRESS_START * G_Frame_Counter)));
+            Menu_Title_Bounce_X = (int)(5 * Math.Sin(MathHelper.ToRadians(10 * G_Frame_Counter)));
             Menu_Title_Bounce_X += 5;
 
             Menu_Title_Bounce_X = 0;
@@ -186,10 +186,10 @@ namespace Blaster
             C3 = C2 * 0.75f;
 
             Print_Text(440, 300, "PROGRAMMING AND SOUND", C3, 0.3f, 1, 0);
-            Print_Text(400, 360, "- ALEX MORGAN -", C2, 0.4f + (float)(Menu_Title_Bounce_X / 700), 1, 1); 
+            Print_Text(400, 360, "- ALEX MORGAN -", C2, 0.4f + Menu_Title_Bounce_X / 700, 1, 1); 
 
             Print_Text(450, 490, "GRAPHICS AND MUSIC", C3, 0.3f, 1, 0);
-            Print_Text(400, 550, "- SAM TAYLOR -", C2, 0.4f + (float)(Menu_Title_Bounce_X / 700), 1, 1);
+            Print_Text(400, 550, "- SAM TAYLOR -", C2, 0.4f + Menu_Title_Bounce_X / 700, 1, 1);
 
             int Sway_X;
             int Sway_Y;
@@ -243,7 +243,7 @@ namespace Blaster
         {
             // Drawn in order: background first, then the sun animation, then the overlay image on
             // top.
-            Draw_Screen_FX1(GAME_STATE_MENU_MAIN, 0); // black background behind...
+            Draw_Screen_FX1(Surface_BkGround_1, 0); // black background behind...
             Draw_Sun_Anim(false); // Sun Image
             Draw_Screen_FX1(107, 0); // Still Alive Screen Image
         }
@@ -280,7 +280,7 @@ namespace Blaster
             Print_Text(450, 600, "PRESS a  TO CONTINUE", Color.GreenYellow, 0.35f, 1, 0);
 
             int Menu_Title_Bounce_X;
-            Menu_Title_Bounce_X = (int)(5 * Math.Sin(MathHelper.ToRadians(Game1.GAME_STATE_PRESS_START * G_Frame_Counter)));
+            Menu_Title_Bounce_X = (int)(5 * Math.Sin(MathHelper.ToRadians(10 * G_Frame_Counter)));
             Menu_Title_Bounce_X += 5;
             Menu_Title_Bounce_X = 0;
 
@@ -324,14 +324,14 @@ namespace Blaster
             // lines move together with the shared scroll offset.
             for (int f = 0; f < G_GameComplete_Text.Length; f++)
             {
-                Print_Text(Game1.GAME_STATE_GAME_OVER, (SCREEN_HEIGHT_ACTUAL + (f * Game1.GAME_STATE_GAME_ENDOFLEVEL)) + (int)G_GameComplete_ScrollingText_Ypos, G_GameComplete_Text[f], Color.GreenYellow, 0.6f, 1, 1);
+                Print_Text(140, (SCREEN_HEIGHT_ACTUAL + (f * 150)) + (int)G_GameComplete_ScrollingText_Ypos, G_GameComplete_Text[f], Color.GreenYellow, 0.6f, 1, 1);
             }
 
             // Scroll text up
             if (G_GameComplete_ScrollingText_Ypos > -6170) G_GameComplete_ScrollingText_Ypos = G_GameComplete_ScrollingText_Ypos - 1;
 
             int Menu_Title_Bounce_X;
-            Menu_Title_Bounce_X = (int)(5 * Math.Sin(MathHelper.ToRadians(Game1.GAME_STATE_PRESS_START * G_Frame_Counter)));
+            Menu_Title_Bounce_X = (int)(5 * Math.Sin(MathHelper.ToRadians(10 * G_Frame_Counter)));
             Menu_Title_Bounce_X += 5;
 
             Menu_Title_Bounce_X = 0;
@@ -378,14 +378,14 @@ namespace Blaster
 
                 if (f + 1 == G_UserSetup_SelectItem)
                 {
-                    spriteBatch.Draw(Textures[104], new Rectangle(787, 149 + (f * 73), 275, 42), new Rectangle(0, 0, Game1.GAME_STATE_PRESS_START, Game1.GAME_STATE_PRESS_START), Color.White);
-                    spriteBatch.Draw(Textures[104], new Rectangle(1096, 149 + (f * 73), 133, Game1.GAME_STATE_MENU_HIGHSCORES), new Rectangle(0, 0, Game1.GAME_STATE_PRESS_START, Game1.GAME_STATE_PRESS_START), Color.White);
+                    spriteBatch.Draw(Textures[104], new Rectangle(787, 149 + (f * 73), 275, 42), new Rectangle(0, 0, 10, 10), Color.White);
+                    spriteBatch.Draw(Textures[104], new Rectangle(1096, 149 + (f * 73), 133, 40), new Rectangle(0, 0, 10, 10), Color.White);
                 }
 
                 // Item labels come from a sheet four per row, 256 apart, with rows 56 apart
                 // starting at y 204.
-                spriteBatch.Draw(Textures[104], new Rectangle(787, 149 + (f * 73), 275, 42),new Rectangle((f % 4) * 256, 204 + ((f / 4) * 56), Game1.PARTICLE_MAX_DATA, 44), Color.White);
-                spriteBatch.Draw(Textures[104], new Rectangle(1089, 149 + (f * 73), 60, 22), new Rectangle( 0 , 330, GAME_STATE_GAME_PAUSED, 44), Color.White);
+                spriteBatch.Draw(Textures[104], new Rectangle(787, 149 + (f * 73), 275, 42),new Rectangle((f % 4) * 256, 204 + ((f / 4) * 56), 250, 44), Color.White);
+                spriteBatch.Draw(Textures[104], new Rectangle(1089, 149 + (f * 73), 60, 22), new Rectangle( 0 , 330, 120, 44), Color.White);
             }
 
             spriteBatch.End();
@@ -397,7 +397,7 @@ namespace Blaster
                 spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null);
                 // Uses the same four-per-row label layout as the list, indexed by the 1-based
                 // selected item.
-                spriteBatch.Draw(Textures[104], new Rectangle(145, 240, 550, 84), new Rectangle(((G_UserSetup_SelectItem - 1) % 4) * 256, 204 + (((G_UserSetup_SelectItem - 1) / 4) * 56), Game1.PARTICLE_MAX_DATA, 44), Color.White);
+                spriteBatch.Draw(Textures[104], new Rectangle(145, 240, 550, 84), new Rectangle(((G_UserSetup_SelectItem - 1) % 4) * 256, 204 + (((G_UserSetup_SelectItem - 1) / 4) * 56), 250, 44), Color.White);
                 spriteBatch.End();
 
                 Print(155, 400, "Press X to Confirm", Color.Blue);
@@ -420,7 +420,7 @@ namespace Blaster
             }
 
             GraphicsDevice.Clear(Color.SlateGray);
-            Print(440, Game1.GAME_STATE_MENU_USERSETUP, "User Interface Screen", Color.Red);
+            Print(440, 50, "User Interface Screen", Color.Red);
             Print(100, 300, "200xp: +25% Fire", Info[1]);
             Print(100, 340, "500xp: +25% Ammo", Info[2]);
             Print(100, 380, "1000xp: +50% Fire", Info[3]);

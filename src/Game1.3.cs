@@ -70,7 +70,7 @@ namespace Blaster
                 if(Keys_Current.IsKeyUp(Keys.G)&  Mouse_Current.LeftButton == ButtonState.Pressed)
                 {
                     Game_State = GAME_STATE_EDITOR;
-                    Editor_Wait_Countdown = GAME_STATE_PRESS_START;
+                    Editor_Wait_Countdown = 10;
                     return;
                 }
 
@@ -96,7 +96,7 @@ namespace Blaster
                         Editor_GrabCoords_BR = new Vector2(Mouse_Current.X, Mouse_Current.Y) / 32;
                         Editor_Last_Command = "Group Block Mode Bottom Right:";
                         Game_State = GAME_STATE_EDITOR;
-                        Editor_Wait_Countdown = GAME_STATE_PRESS_START;
+                        Editor_Wait_Countdown = 10;
                         Editor_GrabCoords_Active = 1;
                         return;
                     }
@@ -161,9 +161,9 @@ namespace Blaster
 
             if (Keys_Current.IsKeyDown(Keys.D3) & Keys_Previous.IsKeyUp(Keys.D3))
             {
-                // NG steps by 2 and wraps to 0 once it passes GAME_STATE_PRESS_START.
+                // NG steps by 2 and wraps to 0 once it passes 10.
                 Editor_NG_Value = Editor_NG_Value + 2;
-                if (Editor_NG_Value > GAME_STATE_PRESS_START) Editor_NG_Value = 0;
+                if (Editor_NG_Value > 10) Editor_NG_Value = 0;
                 Editor_Last_Command = "Editor NG Value: " + Editor_NG_Value;
             }
 
@@ -213,9 +213,9 @@ namespace Blaster
             if (Keys_Current.IsKeyDown(Keys.OemPlus) | DMouseZValue > 1)
             {
                 DMouseDownActive = true;
-                // A fresh press steps the image once. Holding past GAME_STATE_MENU_CONTROLS frames
+                // A fresh press steps the image once. Holding past 30 frames
                 // repeats the step every frame. Image numbers wrap within 0 to 255.
-                if (Keys_Previous.IsKeyUp(Keys.OemPlus) | Editor_Sticky_Key_Counter > GAME_STATE_MENU_CONTROLS)
+                if (Keys_Previous.IsKeyUp(Keys.OemPlus) | Editor_Sticky_Key_Counter > 30)
                 {
                     Editor_Block_Image++;
                     if (Editor_Block_Image > 255) Editor_Block_Image = 0;
@@ -225,7 +225,7 @@ namespace Blaster
             if (Keys_Current.IsKeyDown(Keys.OemMinus) | DMouseZValue < -1)
             {
                 DMouseDownActive = true;
-                if (Keys_Previous.IsKeyUp(Keys.OemMinus) | Editor_Sticky_Key_Counter > GAME_STATE_MENU_CONTROLS)
+                if (Keys_Previous.IsKeyUp(Keys.OemMinus) | Editor_Sticky_Key_Counter > 30)
                 {
                     Editor_Block_Image--;
                     if (Editor_Block_Image < 0) Editor_Block_Image = 255;
@@ -315,7 +315,7 @@ namespace Blaster
             if (Editor_Block_Layer != 3)
             {
                 spriteBatch.Draw(
-                        Textures[GAME_STATE_MENU_HIGHSCORES + G_GraphicsSet_InUse + Editor_Block_Layer * GAME_STATE_PRESS_START],
+                        Textures[40 + G_GraphicsSet_InUse + Editor_Block_Layer * 10],
                         new Rectangle(0, 0, 512, 512),
                         new Rectangle(0, 0, 1024, 1024),
                         Color.White
@@ -324,7 +324,7 @@ namespace Blaster
             else
             {
                 spriteBatch.Draw(
-                        Textures[GAME_STATE_MENU_HIGHSCORES + Editor_Block_Layer * GAME_STATE_PRESS_START],
+                        Textures[40 + Editor_Block_Layer * 10],
                         new Rectangle(0, 0, 512, 512),
                         new Rectangle(0, 0, 1024, 1024),
                         Color.White
@@ -422,13 +422,13 @@ namespace Blaster
             int DMouse_X = G_Map_Draw_Start_X / 64 + (Mouse_Current.X + 32) /64;
             int DMouse_Y = G_Map_Draw_Start_Y / 64 + (Mouse_Current.Y + 32) / 64;
 
-            Print_Small(new Vector2(490, C_PISTOL_DAMAGE), "Last Command: " + Editor_Last_Command, Color.AliceBlue);
-            Print_Small(new Vector2(GAME_STATE_GAME_ENDOFLEVEL_BONUS, 640), "Level: " + Editor_LevelNumber + " / Editor: ", Color.GreenYellow );
+            Print_Small(new Vector2(490, 40), "Last Command: " + Editor_Last_Command, Color.AliceBlue);
+            Print_Small(new Vector2(160, 640), "Level: " + Editor_LevelNumber + " / Editor: ", Color.GreenYellow );
             Print_Small(new Vector2(880, 640), "Enemy Count: " + G_Baddies_Count, Color.GreenYellow);
 
             Print_Small(new Vector2(80, 10), "xy:" + DMouse_X + "," + DMouse_Y, Color.GreenYellow);
-            Print_Small(new Vector2(80, GAME_STATE_MENU_CONTROLS), "Sw(" + Editor_Sw_Value + ") : NG(" + Editor_NG_Value + ")", Color.GreenYellow);
-            Print_Small(new Vector2(80, C_PISTOL_DAMAGE + 10), "Sx(" + Editor_SxSyCoords.X + ") : Sy(" + Editor_SxSyCoords.Y + ")", Color.GreenYellow);
+            Print_Small(new Vector2(80, 30), "Sw(" + Editor_Sw_Value + ") : NG(" + Editor_NG_Value + ")", Color.GreenYellow);
+            Print_Small(new Vector2(80, 50), "Sx(" + Editor_SxSyCoords.X + ") : Sy(" + Editor_SxSyCoords.Y + ")", Color.GreenYellow);
         }
 
 
@@ -498,7 +498,7 @@ namespace Blaster
             // here.
             int DParticle_Num = Find_Particle_Space();
 
-            Particle_Data[DParticle_Num].TypeOfParticle = GAME_STATE_MENU_CONTROLS;
+            Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_GUN_SMOKE_1;
             Particle_Data[DParticle_Num].Image = 1;
             Particle_Data[DParticle_Num].Coords = Coords;
             Particle_Data[DParticle_Num].CountDown = 45;
@@ -515,7 +515,7 @@ namespace Blaster
 
             int DParticle_Num = Find_Particle_Space();
 
-            Particle_Data[DParticle_Num].TypeOfParticle = GAME_STATE_GAME_INIT;
+            Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_FLAMETHROWER_FIRE_1;
             Particle_Data[DParticle_Num].Image = 13;
             Particle_Data[DParticle_Num].Coords = Coords;
             Particle_Data[DParticle_Num].CountDown = 25;
@@ -552,12 +552,12 @@ namespace Blaster
             int DParticle_Num = Find_Particle_Space();
 
             Particle_Data[DParticle_Num].HitDamage = HitDamage;
-            Particle_Data[DParticle_Num].TypeOfParticle = 60;
+            Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_BULLET_1;
             Particle_Data[DParticle_Num].Image = 124;
             Particle_Data[DParticle_Num].Coords = new Vector2(Player_X, Player_Y);
             Particle_Data[DParticle_Num].Coords_Y = -0.8f;
             Particle_Data[DParticle_Num].Velocity_Y = 0;
-            Particle_Data[DParticle_Num].CountDown = GAME_STATE_MENU_CONTROLS;
+            Particle_Data[DParticle_Num].CountDown = 30;
             Particle_Data[DParticle_Num].DirectionX = Player_Direction_X;
             Particle_Data[DParticle_Num].Size = 0.005f;
             Particle_Data[DParticle_Num].Velocity = Direction * 4;
@@ -587,7 +587,7 @@ namespace Blaster
             System.Random DRandom = new System.Random();
             int DParticle_Num = Find_Particle_Space();
 
-            Particle_Data[DParticle_Num].TypeOfParticle = 70;
+            Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_BULLET_BADDIE_1;
             Particle_Data[DParticle_Num].Image = 4;
             Particle_Data[DParticle_Num].Coords = Coords;
             Particle_Data[DParticle_Num].CountDown = 80;
@@ -614,10 +614,10 @@ namespace Blaster
 
                 DParticle_Num = Find_Particle_Space();
 
-                Particle_Data[DParticle_Num].TypeOfParticle = 80;
+                Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_BADDIE_HIT_1;
                 Particle_Data[DParticle_Num].Image = 124;
                 Particle_Data[DParticle_Num].Coords = Coord_pxpy;
-                Particle_Data[DParticle_Num].CountDown = MAP_HEIGHT;
+                Particle_Data[DParticle_Num].CountDown = 240;
                 Particle_Data[DParticle_Num].DirectionX = 1;
                 Particle_Data[DParticle_Num].Size = 0.23f;
 
@@ -639,10 +639,10 @@ namespace Blaster
             System.Random DRandom = new System.Random();
             int DParticle_Num = Find_Particle_Space();
 
-            Particle_Data[DParticle_Num].TypeOfParticle = GAME_STATE_GAME_OVER;
+            Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_ORB_1;
             Particle_Data[DParticle_Num].Image = 1;
             Particle_Data[DParticle_Num].Coords = Coord_pxpy;
-            Particle_Data[DParticle_Num].CountDown = GAME_STATE_GAME_PLAYER_DIED;
+            Particle_Data[DParticle_Num].CountDown = 130;
             Particle_Data[DParticle_Num].DirectionX = Player_Direction_X;
             Particle_Data[DParticle_Num].Size = 64;
             Particle_Data[DParticle_Num].Velocity = new Vector2(0, 0);
@@ -658,7 +658,7 @@ namespace Blaster
             Coords.X = DSx;
 
             int DSy = (int)(Coords.Y / 64);
-            DSy = DSy * 64 + 32 - G_MAX_GAMELEVEL;
+            DSy = DSy * 64 + 32 - 12;
             Coords.Y = DSy;
 
         }
@@ -666,9 +666,9 @@ namespace Blaster
         private void Create_A_Particle_Fire_1(Vector2 Coords)
         {
 
-            // Fire is only spawned on frames that are multiples of GAME_STATE_PRESS_START, and
+            // Fire is only spawned on frames that are multiples of 10, and
             // three particles are made each time. This limits how fast the pool fills.
-            if (G_Frame_Counter % GAME_STATE_PRESS_START != 0) return;
+            if (G_Frame_Counter % 10 != 0) return;
 
             // A new Random made in every call is seeded from the clock, so calls close together
             // can give the same spread.
@@ -680,7 +680,7 @@ namespace Blaster
 
                 DParticle_Num = Find_Particle_Space();
 
-                Particle_Data[DParticle_Num].TypeOfParticle = 100;
+                Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_FIRE_1;
                 Particle_Data[DParticle_Num].Image = 124;
                 Particle_Data[DParticle_Num].Coords = Coords;
                 Particle_Data[DParticle_Num].CountDown = 180;
@@ -717,15 +717,15 @@ namespace Blaster
 
             int DParticle_Num = Find_Particle_Space();
 
-            Particle_Data[DParticle_Num].TypeOfParticle = 1000;
+            Particle_Data[DParticle_Num].TypeOfParticle = Class_Particles.PARTICLE_BADDIE_PARTS_1;
             Particle_Data[DParticle_Num].Image = Baddie_Data[Baddie_Ref].Image;
             Particle_Data[DParticle_Num].Coords = Baddie_Data[Baddie_Ref].Coords;
-            Particle_Data[DParticle_Num].CountDown = GAME_STATE_MENU_HIGHSCORES;
+            Particle_Data[DParticle_Num].CountDown = 40;
             Particle_Data[DParticle_Num].DirectionX = 0;
             Particle_Data[DParticle_Num].Size = 32;
             // The fragment speed is Next(n)-5 on each axis. This is centred on 0 only when n is 10
             // or 11.
-            Particle_Data[DParticle_Num].Velocity = new Vector2(G_Random.Next(GAME_STATE_PRESS_START) - 5, G_Random.Next(GAME_STATE_PRESS_START) - 5);
+            Particle_Data[DParticle_Num].Velocity = new Vector2(G_Random.Next(10) - 5, G_Random.Next(10) - 5);
             Particle_Data[DParticle_Num].AlphaValue = .8f;
         }
 

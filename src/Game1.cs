@@ -211,9 +211,7 @@ namespace Blaster
             int tmpSize = 128;
             // Additive blending, so overlapping splashes brighten each other instead of covering.
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, null, null, null);
-            // Loops to 100, which must stay equal to C_HUD_DAMAGE_MAX or splashes are skipped or
-            // the index runs past the pool.
-            for (int LoopTmp = 0; LoopTmp < 100; LoopTmp++)
+            for (int LoopTmp = 0; LoopTmp < C_HUD_DAMAGE_MAX; LoopTmp++)
             {
                 if (HUD_Damage_Data[LoopTmp].Active != 0)
                 {
@@ -247,9 +245,8 @@ namespace Blaster
             // Draws a black copy two pixels down and right first as a drop shadow; the recursion
             // ends because the shadow call uses black.
             if (Text_Color != Color.Black) Print_Text(ScrX + 2, ScrY + 2, Text, Color.Black, Text_Size, Font_Type, Text_FX);
-            // Wave height reuses GAME_STATE_PRESS_START as the number 10, so Text_FX 1 bobs
-            // letters up to 10*Text_Size pixels; changing that state value changes the wave.
-            if (Text_FX == 1) Text_FX_Wave_Extra = GAME_STATE_PRESS_START;
+            // Text_FX 1 bobs letters up to 10*Text_Size pixels.
+            if (Text_FX == 1) Text_FX_Wave_Extra = 10;
             for (int LoopTmp = 0; LoopTmp < Text.Length; LoopTmp++)
             {
                 // Glyphs advance 64*Text_Size pixels; each letter's phase is offset by 25 degrees,
@@ -322,7 +319,7 @@ namespace Blaster
                 // The sheet is 16 cells wide, each 64x128, and each font takes 384 pixels (three
                 // rows); "Z" (35) sits at column 3, row 2 (192, 256).
                 posX = (npU % 16) * 64;
-                posY = ((int)(npU / 16)) * 128;
+                posY = (npU / 16) * 128;
                 spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null);
                 spriteBatch.Draw(Textures[140], new Rectangle(ScrX, ScrY, (int)(64 * Text_Size), (int)(128 * Text_Size)), new Rectangle(posX, posY + (Font_Type * 384), 64, 128), Text_Color);
                 spriteBatch.End();
@@ -372,7 +369,7 @@ namespace Blaster
                 GamePadButtons btns = AvailableGamepad.Buttons;
                 if (btns.Start == ButtonState.Pressed)
                 {
-                    Player_Controller_Index = (PlayerIndex)GAMEPAD;
+                    Player_Controller_Index = GAMEPAD;
                     Game_State = GAME_STATE_MENU_MAIN;
                     G_Storage_Selected_Device = null;
                     G_Storage_XBL_UserID_Flag_Guest = false;
@@ -414,7 +411,7 @@ namespace Blaster
             if (G_XBOX_MODE == true && Guide.IsVisible == true) return;
             if (Check_Input_Clicked_Joypad_or_Keyboard(Buttons.A, Keys.Space))
             {
-                GameAudio.Play(140);
+                GameAudio.Play(Audio.MENU_BACK);
                 if (G_Menu_SelectedOption == 1)
                 {
                     G_Game_Mode = GAME_MODE_CAMPAIGN;
@@ -431,9 +428,8 @@ namespace Blaster
                 if (G_Menu_SelectedOption == 2)
                 {
                     G_Game_Mode = GAME_MODE_GESTATION;
-                    // Gestation mode starts at level 40, taken from the value of
-                    // GAME_STATE_MENU_HIGHSCORES.
-                    G_GameLevel = GAME_STATE_MENU_HIGHSCORES;
+                    // Gestation mode starts at level 40.
+                    G_GameLevel = 40;
                     Game_State_Previous = Game_State;
                     Game_State = GAME_STATE_GAME_INIT;
                 }
@@ -446,14 +442,14 @@ namespace Blaster
                 G_Menu_SelectedOption--;
                 // Menu options wrap between 1 and 5 in both directions.
                 if (G_Menu_SelectedOption < 1) G_Menu_SelectedOption = 5;
-                GameAudio.Play(110);
+                GameAudio.Play(Audio.MENU_UP);
                 Rumble_Menu_Options();
             }
             if (Check_Input_Clicked_Keyboard(Keys.Down) || Check_Input_Clicked_Joypad(Buttons.DPadDown) || Check_Input_Clicked_Joypad(Buttons.LeftThumbstickDown))
             {
                 G_Menu_SelectedOption++;
                 if (G_Menu_SelectedOption > 5) G_Menu_SelectedOption = 1;
-                GameAudio.Play(120);
+                GameAudio.Play(Audio.MENU_DOWN);
                 Rumble_Menu_Options();
             }
             Keys_Previous = Keys_Current;
@@ -569,11 +565,9 @@ namespace Blaster
             int tmpHeight = 0;
             for (int iCH = 0; iCH < SCREEN_WIDTH_ACTUAL; iCH++)
             {
-                // Column indices are divided by 10 and 20 through the state constants PRESS_START
-                // and MENU_MAIN, and the amplitude is 16*Ripple_Scale through
-                // MAX_PLAYER_ANIM_WALK_FRAME; changing those constants changes the effect.
-                tmpOffset = (int)(((int)(MAX_PLAYER_ANIM_WALK_FRAME * Ripple_Scale)) * Math.Sin(MathHelper.ToRadians((iCH / GAME_STATE_PRESS_START) + (G_Frame_Counter * 2))));
-                tmpHeight = (976 - (int)(MAX_PLAYER_ANIM_WALK_FRAME * Ripple_Scale)) + (int)(((int)(MAX_PLAYER_ANIM_WALK_FRAME * Ripple_Scale)) * Math.Cos(MathHelper.ToRadians((iCH / GAME_STATE_MENU_MAIN) + (G_Frame_Counter * 2))));
+                // Column indices are divided by 10 and 20, and the amplitude is 16*Ripple_Scale.
+                tmpOffset = (int)(((int)(16 * Ripple_Scale)) * Math.Sin(MathHelper.ToRadians((iCH / 10) + (G_Frame_Counter * 2))));
+                tmpHeight = (976 - (int)(16 * Ripple_Scale)) + (int)(((int)(16 * Ripple_Scale)) * Math.Cos(MathHelper.ToRadians((iCH / 20) + (G_Frame_Counter * 2))));
                 if (tmpOffset > SCREEN_WIDTH_ACTUAL) tmpOffset = SCREEN_WIDTH_ACTUAL;
                 tmpColor = Color.White;
                 spriteBatch.Draw(Textures[TextureToDraw], new Rectangle(iCH, tmpOffset - 32, 2, tmpHeight), new Rectangle(iCH, 0, 2, SCREEN_HEIGHT_ACTUAL), tmpColor);
