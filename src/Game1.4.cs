@@ -349,13 +349,11 @@ namespace Blaster
  G_Models[ 007 ] = Content.Load< Model >("Models/Pistol_Arm" );
  G_Models[ 008 ] = Content.Load< Model >("Models/Pistol" );
  G_Models[ 009 ] = Content.Load< Model >("Models/Muzzle_Flash_Object" );
- // Some slots are indexed by game-state and level constants, so changing those constants moves
- // where these models are stored.
- G_Models[ GAME_STATE_PRESS_START ] = Content.Load< Model >("Models/Medkit" );
+ G_Models[ 010 ] = Content.Load< Model >("Models/Medkit" );
  G_Models[ 011 ] = Content.Load< Model >("Models/Shot_Gun_Arms" );
- G_Models[ G_MAX_GAMELEVEL ] = Content.Load< Model >("Models/Shot_Gun" );
+ G_Models[ 012 ] = Content.Load< Model >("Models/Shot_Gun" );
  G_Models[ 013 ] = Content.Load< Model >("Models/Rifle_LEDS" );
- G_Models[ GAME_STATE_MENU_MAIN ] = Content.Load< Model >("Models/Rifle_Collectable" );
+ G_Models[ 020 ] = Content.Load< Model >("Models/Rifle_Collectable" );
  G_Models[ 021 ] = Content.Load< Model >("Models/Shotgun_Collectable" );
 
 //Load the alien baddies
@@ -372,7 +370,7 @@ namespace Blaster
  G_Models[ 080 ] = Content.Load< Model >("Models/Aliens/Alien_Gestation_Animated" );
 
 // New level design - 100s upwards
- G_Models[ GAME_STATE_GAME_INIT_AFTER_MAINMENU ] = Content.Load< Model >("Models/Wall/Building_Top_N" );
+ G_Models[ 090 ] = Content.Load< Model >("Models/Wall/Building_Top_N" );
  G_Models[ 091 ] = Content.Load< Model >("Models/Wall/Corner_Block_N" );
  G_Models[ 092 ] = Content.Load< Model >("Models/Wall/Corner_Block_Tall" );
  G_Models[ 093 ] = Content.Load< Model >("Models/Wall/Corner_Panel_N" );
@@ -395,7 +393,7 @@ namespace Blaster
  G_Models[ 148 ] = Content.Load< Model >("Models/Other/Double_Bed" );
  G_Models[ 152 ] = Content.Load< Model >("Models/Other/Bunk_Bed" );
  G_Models[ 156 ] = Content.Load< Model >("Models/Other/Pillar_2_N" );
- G_Models[ GAME_STATE_GAME_ENDOFLEVEL_BONUS ] = Content.Load< Model >("Models/Wall/Airlock_Centre_Door" );
+ G_Models[ 160 ] = Content.Load< Model >("Models/Wall/Airlock_Centre_Door" );
  G_Models[ 161 ] = Content.Load< Model >("Models/Wall/Airlock_Rotate_Door" );
  G_Models[ 162 ] = Content.Load< Model >("Models/Wall/Airlock_Left_Door" );
  G_Models[ 163 ] = Content.Load< Model >("Models/Wall/Airlock_Right_Door" );
@@ -473,7 +471,7 @@ namespace Blaster
                             Particle_Data[ I ].Coords_Y = Particle_Data[ I ].Coords_Y + Particle_Data[ I ].Velocity_Y;
 
                             //Scaling/size particles
-                            if ( Particle_Data[ I ].TypeOfParticle == 100  ) //Boss shooting
+                            if ( Particle_Data[ I ].TypeOfParticle == Class_Particles.PARTICLE_FIRE_1  ) //Boss shooting
                             {
                                 // Boss shots grow 0.1% per frame and fade to 97.5% alpha per
                                 // frame, so after 100 frames the alpha is about 0.975^100, roughly
@@ -488,7 +486,7 @@ namespace Blaster
                                 Particle_Data[ I ].AlphaValue = Particle_Data[ I ].AlphaValue * 0.975f;
 
                             }
-                            if ( Particle_Data[ I ].TypeOfParticle == 10  ) //player firing gun
+                            if ( Particle_Data[ I ].TypeOfParticle == Class_Particles.PARTICLE_GUN_FLASH_1  ) //player firing gun
                             {
                                 // The muzzle flash is re-pinned to the player every frame, so it
                                 // follows the gun rather than drifting with its velocity. It sits
@@ -500,7 +498,7 @@ namespace Blaster
                                 PlayerMuzzleLocation.X = PlayerMuzzleLocation.X + ( float )System.Math.Cos( Player_Facing_Angle ) * 1.99f;
                                 Particle_Data[ I ].Coords = PlayerMuzzleLocation;
                             }
-                            if ( Particle_Data[ I ].TypeOfParticle == 80  ) //Exploding debris
+                            if ( Particle_Data[ I ].TypeOfParticle == Class_Particles.PARTICLE_BADDIE_HIT_1  ) //Exploding debris
                             {
                                 // This is integer division, so Next(-100, 100) / 50 gives only -2,
                                 // -1, 0 or 1. The jitter is whole units and leans slightly
@@ -532,7 +530,7 @@ namespace Blaster
                                 Particle_Data[ I ].AlphaValue = Particle_Data[ I ].AlphaValue * 0.87f;
 
                             }
-                            if ( Particle_Data[ I ].TypeOfParticle == 60  ) //player bullet
+                            if ( Particle_Data[ I ].TypeOfParticle == Class_Particles.PARTICLE_BULLET_1  ) //player bullet
                             {
                                 // A bullet loses 2 damage per frame until it is down to
                                 // C_RIFLE_DAMAGE, so extra damage only lasts at close range.
@@ -595,8 +593,8 @@ namespace Blaster
             int TW = 0;
             int TH = 0;
 
-            int Wid = 0;
-            int Heig = 0;
+            int Draw_Width = 0;
+            int Draw_Height = 0;
 
             // Deferred mode with alpha blending draws in loop order, by slot index rather than by
             // the distance sort.
@@ -630,11 +628,11 @@ namespace Blaster
                     // Size is in whole pixels and drawn square. A size below 1, such as the 0.6
                     // cap on debris, is a scale of the 64x64 cell, as Draw_3D_Particles scales a
                     // one-block model by it, so debris at 0.6 is 38 pixels wide.
-                    Wid = ( int ) ( Particle_Data[ N ].Size < 1 ? Particle_Data[ N ].Size * 64 : Particle_Data[ N ].Size );
-                    Heig = Wid;
+                    Draw_Width = ( int ) ( Particle_Data[ N ].Size < 1 ? Particle_Data[ N ].Size * 64 : Particle_Data[ N ].Size );
+                    Draw_Height = Draw_Width;
 
                     //Water splash particle
-                    if ( Particle_Data[ N ].TypeOfParticle == 1000  )
+                    if ( Particle_Data[ N ].TypeOfParticle == Class_Particles.PARTICLE_BADDIE_PARTS_1  )
                     {
                         // This type always uses cell 170 of texture 70, which is column 10, row
                         // 10, so TX = 640 and TY = 640. It rotates as its countdown runs down.
@@ -642,16 +640,16 @@ namespace Blaster
                         I = 170;
                         // CountDown / 14f is the rotation in radians, so the sprite spins while
                         // the countdown shrinks.
-                        R = ( float ) ( Particle_Data[ N ].CountDown / 14f );
+                        R = Particle_Data[ N ].CountDown / 14f;
                         TX = I % 16 * 64;
                         TY = I / 16 * 64;
                     }
                     //falling door bit thing
-                    if ( Particle_Data[ N ].TypeOfParticle == 140  )
+                    if ( Particle_Data[ N ].TypeOfParticle == Class_Particles.PARTICLE_ORB_1  )
                     {
                         L = 15;
                         I = 20;
-                        R = ( float ) ( Particle_Data[ N ].CountDown / 4f );
+                        R = Particle_Data[ N ].CountDown / 4f;
                         TX = 128;
                         TY = 0;
                         TW = 64;
@@ -669,7 +667,7 @@ namespace Blaster
                     // The origin 32,32 is the centre of a 64x64 source cell, so rotation and
                     // flipping happen about the sprite's middle, and the particle's coordinates
                     // mark its centre.
-                    spriteBatch.Draw(Textures[L] , new Microsoft.Xna.Framework.Rectangle(X , Y , Wid , Heig) , new Microsoft.Xna.Framework.Rectangle( TX , TY , TW , TH ) , ParticleLit , R , new Vector2( 32f, 32f ) , Flip , 0f);
+                    spriteBatch.Draw(Textures[L] , new Microsoft.Xna.Framework.Rectangle(X , Y , Draw_Width , Draw_Height) , new Microsoft.Xna.Framework.Rectangle( TX , TY , TW , TH ) , ParticleLit , R , new Vector2( 32f, 32f ) , Flip , 0f);
                 }
             }//end if less than max for loop
 

@@ -198,14 +198,14 @@ namespace Blaster
                 G_Menu_SelectedOption--;
                 // The menu has two options, and moving past either end wraps round.
                 if (G_Menu_SelectedOption < 1) G_Menu_SelectedOption = 2;
-                GameAudio.Play(110);
+                GameAudio.Play(Audio.MENU_UP);
             }
 
             if (Check_Input_Clicked_Keyboard(Keys.Down) || Check_Input_Clicked_Joypad(Buttons.DPadDown) || Check_Input_Clicked_Joypad(Buttons.LeftThumbstickDown))
             {
                 G_Menu_SelectedOption++;
                 if (G_Menu_SelectedOption > 2) G_Menu_SelectedOption = 1;
-                GameAudio.Play(120);
+                GameAudio.Play(Audio.MENU_DOWN);
             }
 
 
@@ -293,8 +293,8 @@ namespace Blaster
                 Player_Weapon_Ammo_Pistol_Cartridge = 99;
                 Player_Weapon_Ammo_Shotgun_Cartridge = 99;
             }
-            Player_Weapon_Primary_ChangeTo = 2;
-            Player_Weapon_Primary = 2;
+            Player_Weapon_Primary_ChangeTo = WEAPON_PRIMARY_PISTOL;
+            Player_Weapon_Primary = WEAPON_PRIMARY_PISTOL;
             Player_Weapon_BulletType = 1;
             Player_Death_Anim = -1;
             Player_EndOfLevel_Anim = -1;
@@ -436,8 +436,8 @@ namespace Blaster
                         // W keeps spawns six blocks inside the map bounds; map bounds are in block
                         // units, so they are scaled by T, the block size, before comparing with
                         // world positions.
-                        float W = (float)LevelSize * 6.0f;
-                        float T = (float)LevelSize;
+                        float W = LevelSize * 6.0f;
+                        float T = LevelSize;
 
                         if (V.X < Map_Area_Mins.X * T + W) V.X = Map_Area_Mins.X * T + W;
                         if (V.Y < Map_Area_Mins.Y * T + W) V.Y = Map_Area_Mins.Y * T + W;
@@ -494,7 +494,7 @@ namespace Blaster
                 G_Menu_SelectedOption--;
                 // The pause menu has four options and wraps at both ends.
                 if (G_Menu_SelectedOption < 1) G_Menu_SelectedOption = 4;
-                GameAudio.Play(110);
+                GameAudio.Play(Audio.MENU_UP);
 
 
             }
@@ -502,7 +502,7 @@ namespace Blaster
             {
                 G_Menu_SelectedOption++;
                 if (G_Menu_SelectedOption > 4) G_Menu_SelectedOption = 1;
-                GameAudio.Play(120);
+                GameAudio.Play(Audio.MENU_DOWN);
             }
             if (G_Menu_SelectedOption == 1 && Check_Input_Clicked_Joypad_or_Keyboard(Buttons.A, Keys.A))//  Select option 1 - Resume Game
             {

@@ -92,14 +92,14 @@ namespace Blaster
                 Player_Health = 100;
                 // A player with no pistol rounds at all gets a fresh 10 rounds and 4 cartridges.
                 if (Player_Weapon_Ammo_Pistol == 0 && Player_Weapon_Ammo_Pistol_Cartridge == 0) { Player_Weapon_Ammo_Pistol = 10; Player_Weapon_Ammo_Pistol_Cartridge = 4; }
-                // Mode 200 refills every weapon on each respawn.
-                if (G_Game_Mode == 200) 
+                // Gestation mode refills every weapon on each respawn.
+                if (G_Game_Mode == GAME_MODE_GESTATION) 
                 {
                     Player_Weapon_Ammo_Rifle = 99; Player_Weapon_Ammo_Shotgun = 10; Player_Weapon_Ammo_Pistol = 10;
                     Player_Weapon_Ammo_Rifle_Cartridge = 99; Player_Weapon_Ammo_Pistol_Cartridge = 99; Player_Weapon_Ammo_Shotgun_Cartridge = 99;
                 }
 
-                GameStarting_Countdown = GAME_STATE_GAME_PAUSED;
+                GameStarting_Countdown = 120;
                 // During a boss fight an empty rifle is refilled so the player is not left without
                 // a weapon.
                 if (G_BOSS_ActiveBossCounter != 0 && Player_Weapon_Ammo_Rifle == 0)
@@ -110,7 +110,7 @@ namespace Blaster
                 Player_Lives--;
                 if (Player_Lives <= 0)
                 {
-                    GameAudio.Play(410);
+                    GameAudio.Play(Audio.GAME_GAMEOVER);
                     Game_State = GAME_STATE_GAME_OVER;
                     Player_Lives = 0;
                 }
@@ -199,18 +199,18 @@ namespace Blaster
                 G_Endoflevl_Bonus_Flag = 2;
                 // Integer division: leftover crystals or DNA below a full divisor give nothing.
                 // Example: 9 DNA gives 9/4=2 lives.
-                Player_Lives += (G_Total_Pickups_Crystals / GAME_STATE_MENU_MAIN);
+                Player_Lives += (G_Total_Pickups_Crystals / 20);
                 Player_Lives += (G_Total_Pickups_DNA / 4);
 
             }
                 if (G_Endoflevl_Bonus_Flag == 1)
             {
-                if (G_Frame_Counter % GAME_STATE_MENU_CONTROLS == 0)
+                if (G_Frame_Counter % 30 == 0)
                 {
                     Player_Score_Gained += 1;
                     // Every time the count reaches the threshold, one life is added and the count
                     // restarts.
-                    if (Player_Score_Gained >= GAME_STATE_PRESS_START) { Player_Score_Gained=0; Player_Lives++; }
+                    if (Player_Score_Gained >= 10) { Player_Score_Gained=0; Player_Lives++; }
 
 
                     if (G_Total_Pickups_Crystals >= G_Total_Pickups_Crystals_StartAmount) 
@@ -357,7 +357,7 @@ namespace Blaster
 
             // Radi = 300/250*1.2 = 1.44, so alpha grows by 1.44 per pixel from the centre and hits
             // the 220 cap at about 153 pixels.
-            float Radi=(float)((float)Acc/250f)*1.2f;
+            float Radi=(Acc/250f)*1.2f;
             // The rays fan out 0.45 radians either side of the facing angle in steps of 0.01,
             // giving about 90 rays.
             for (float ax = -0.45f; ax < 0.45f; ax += 0.01f)
@@ -369,7 +369,7 @@ namespace Blaster
                 Ray_Yu = -(float)Math.Cos(angle) * Ray_Size;
                 // The loop runs to 300/2=150 in steps of 2, so each ray takes 75 steps of 2
                 // pixels, about 150 pixels long.
-                for (int alpa = 0; alpa < Acc / Ray_Size; alpa += Ray_Size)
+                for (int Ray_Step = 0; Ray_Step < Acc / Ray_Size; Ray_Step += Ray_Size)
                 {
                     Ray_X += Ray_Xu;
                     Ray_Y += Ray_Yu;
@@ -381,10 +381,10 @@ namespace Blaster
                     if (Ray_Density > MAX_BRIGHTNESS)
                         Ray_Density = MAX_BRIGHTNESS;
                     FX_COLORZ.A = (byte)Ray_Density;
-                    // On a wall hit, alpa jumps past the loop limit to end this ray. The hit pixel
+                    // On a wall hit, Ray_Step jumps past the loop limit to end this ray. The hit pixel
                     // gets a fixed alpha of 100. Ray positions are scaled by Ray_Size about the
                     // 640x360 screen centre to get map coordinates.
-                    if (Check_Map_Collision(new Vector2((this.Player_X + ((Ray_X * Ray_Size) - 640)),(Player_Y + ((Ray_Y * Ray_Size) - 360)))) != (int)0) { alpa = 260; FX_COLORZ.A = (byte)100; }
+                    if (Check_Map_Collision(new Vector2((this.Player_X + ((Ray_X * Ray_Size) - 640)),(Player_Y + ((Ray_Y * Ray_Size) - 360)))) != 0) { Ray_Step = 260; FX_COLORZ.A = 100; }
                     // Each step writes a 2x2 block, so X must stay below 639 and Y below 359 to
                     // keep x+1 and y+1 inside a 640x360 buffer.
                     if ((Ray_X > 0) && (Ray_X < 639) && (Ray_Y > 0) && (Ray_Y < 359))
@@ -406,7 +406,7 @@ namespace Blaster
         {
             GraphicsDevice.SetRenderTarget(renderTarget);
             //Draws a fullscreen quad using current render targets dimensions..
-            DrawFullscreenQuad(texture,((Texture2D)renderTarget).Width,((Texture2D)renderTarget).Height,effect);
+            DrawFullscreenQuad(texture,renderTarget.Width,renderTarget.Height,effect);
         }
 
         private void DrawFullscreenQuad(Texture2D texture, int width, int height, Effect effect)
@@ -423,7 +423,7 @@ namespace Blaster
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null);
             // Textures[0] is stretched four times to 2560x1440 and rotated about (320,176) by the
             // facing angle, centred at (640,360). The argument is returned untouched.
-            spriteBatch.Draw(Textures[0], new Rectangle(640, 360, 2560, 1440), new Rectangle(0, 0, 640, 360), Color.White, (float)Player_Facing_Angle, new Vector2(320, 176), SpriteEffects.None, 0);
+            spriteBatch.Draw(Textures[0], new Rectangle(640, 360, 2560, 1440), new Rectangle(0, 0, 640, 360), Color.White, Player_Facing_Angle, new Vector2(320, 176), SpriteEffects.None, 0);
             spriteBatch.End();
 
             return texture;
@@ -453,12 +453,12 @@ namespace Blaster
                 // equals exactly 1.
                 if (Player_Weapon_Reloading == 1) 
                 {
-                    GameAudio.Play(220);
+                    GameAudio.Play(Audio.WEAPON_RIFLE_CLICK);
                     // The magazine is only repacked when no weapon switch is pending, so a switch
                     // never refills the weapon it leaves.
                     if (Player_Weapon_Primary_ChangeTo == Player_Weapon_Primary)
                     {
-                        if (Player_Weapon_Primary == 1)
+                        if (Player_Weapon_Primary == WEAPON_PRIMARY_RIFLE)
                         {
                             int TOTM = 99;
                             // Folds the magazine and spare cartridges into one round count and
@@ -472,9 +472,9 @@ namespace Blaster
                             else { y = TOTM; x -= TOTM; z = x / TOTM; }
                             Player_Weapon_Ammo_Rifle = y; Player_Weapon_Ammo_Rifle_Cartridge = z;
                         }
-                        if (Player_Weapon_Primary == 2) 
+                        if (Player_Weapon_Primary == WEAPON_PRIMARY_PISTOL) 
                         {
-                            int TOTM = GAME_STATE_PRESS_START;
+                            int TOTM = 10;
                             int x = (Player_Weapon_Ammo_Pistol_Cartridge * TOTM) + (int)Player_Weapon_Ammo_Pistol;
                             int y = 0;
                             int z = 0;
@@ -484,9 +484,9 @@ namespace Blaster
                             else {y = TOTM; x -= TOTM;  z = x / TOTM; }
                             Player_Weapon_Ammo_Pistol = y; Player_Weapon_Ammo_Pistol_Cartridge = z;
                         }
-                        if (Player_Weapon_Primary == 3) 
+                        if (Player_Weapon_Primary == WEAPON_PRIMARY_SHOTGUN) 
                         {
-                            int TOTM = GAME_STATE_PRESS_START;
+                            int TOTM = 10;
                             int x = (Player_Weapon_Ammo_Shotgun_Cartridge * TOTM) + (int)Player_Weapon_Ammo_Shotgun;
                             int y = 0;
                             int z = 0;
@@ -522,8 +522,8 @@ namespace Blaster
             G_Map_Draw_Start_Y = (int)Player_Y - (360);
             if (G_Map_Draw_Start_X < 0) G_Map_Draw_Start_X = 0;
             if (G_Map_Draw_Start_Y < 0) G_Map_Draw_Start_Y = 0;
-            int bx = (int)(Player_X / 64);//Protect from walking off Map block edges
-            int by = (int)(Player_Y / 64);
+            int bx = (int)(Player_X / C_MAP_BLOCK_SIZE);//Protect from walking off Map block edges
+            int by = (int)(Player_Y / C_MAP_BLOCK_SIZE);
 
             // -1 means no death animation is running. This check makes the death start only once,
             // and pushing health to -10 keeps it dead.
@@ -540,7 +540,7 @@ namespace Blaster
 
 
 
-            int x2 = (this.Get_A_Block((int)(this.Player_X / 64), ((int)this.Player_Y - 32) / 64, 1));
+            int x2 = (this.Get_A_Block((int)(this.Player_X / C_MAP_BLOCK_SIZE), ((int)this.Player_Y - 32) / C_MAP_BLOCK_SIZE, 1));
             G_HUD_HintText = "";
             //Within distance to where preferably needs to be looking at it..
 
@@ -556,7 +556,7 @@ namespace Blaster
                 Check_Map_Collision_RadiusArea(Ray_Pos, 20, 174) != 0 ||
                 Check_Map_Collision_RadiusArea(Ray_Pos, 20, 175) != 0)
             {
-                string GETCOL = "";
+                string Lock_Text = "";
 
 
                 // A nonzero switch on the block in front means the door is locked.
@@ -568,20 +568,20 @@ namespace Blaster
             }
 
 
-            if (Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)168) != 0 ||
-                Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)169) != 0 ||
-                Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)170) != 0 ||
-                Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)171) != 0)
+            if (Check_Map_Collision_RadiusArea(Ray_Pos, 20, 168) != 0 ||
+                Check_Map_Collision_RadiusArea(Ray_Pos, 20, 169) != 0 ||
+                Check_Map_Collision_RadiusArea(Ray_Pos, 20, 170) != 0 ||
+                Check_Map_Collision_RadiusArea(Ray_Pos, 20, 171) != 0)
             {
                 // The switch is read and written at the block's origin, block index times 64, so
                 // every point inside the lock block toggles the same value.
-                Vector2 LockPos = (GetBlock_SxSy(Ray_Pos.X, Ray_Pos.Y) * 64);
+                Vector2 LockPos = (GetBlock_SxSy(Ray_Pos.X, Ray_Pos.Y) * C_MAP_BLOCK_SIZE);
                 int SwLock = GetBlock_Sw(LockPos.X, LockPos.Y);
 
                 //Check if input is pressed..
-                string GETCOL = "UNLOCK";
-                if (SwLock == 0) GETCOL = "LOCK";
-                G_HUD_HintText = "a " + GETCOL + " DOOR ";
+                string Lock_Text = "UNLOCK";
+                if (SwLock == 0) Lock_Text = "LOCK";
+                G_HUD_HintText = "a " + Lock_Text + " DOOR ";
                 if (Check_Input_Clicked_Joypad_or_Keyboard(Buttons.A, Keys.A))
                 {
                     // 1-SwLock toggles between 0 and 1.
@@ -590,10 +590,10 @@ namespace Blaster
             }
 
             //Weapon_Pick_Up section
-            if (Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)119) != 0 ||//Shotgun
-               Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)121) != 0 ||//Rifle
-               Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)122) != 0 ||
-               Check_Map_Collision_RadiusArea(Ray_Pos, 20, (int)120) != 0)//Pistol
+            if (Check_Map_Collision_RadiusArea(Ray_Pos, 20, 119) != 0 ||//Shotgun
+               Check_Map_Collision_RadiusArea(Ray_Pos, 20, 121) != 0 ||//Rifle
+               Check_Map_Collision_RadiusArea(Ray_Pos, 20, 122) != 0 ||
+               Check_Map_Collision_RadiusArea(Ray_Pos, 20, 120) != 0)//Pistol
 
             {
                 G_HUD_HintText = "";
@@ -609,8 +609,8 @@ namespace Blaster
                         Player_Weapon_Recoil = 1.0f;
                         // Picking up a rifle sets the magazine to 99 and adds 4 cartridges, and
                         // the weapon is switched at once without a reload.
-                        if (SW == 1) { Player_Weapon_Ammo_Rifle = 99f; Player_Weapon_Ammo_Rifle_Cartridge += 4; Player_Weapon_Primary_ChangeTo = 1; Player_Weapon_Primary = 1; }
-                        if (SW == 2) { Player_Weapon_Ammo_Shotgun = 10f; Player_Weapon_Ammo_Shotgun_Cartridge += 4; Player_Weapon_Primary_ChangeTo = 3; Player_Weapon_Primary = 3; }
+                        if (SW == 1) { Player_Weapon_Ammo_Rifle = 99f; Player_Weapon_Ammo_Rifle_Cartridge += 4; Player_Weapon_Primary_ChangeTo = WEAPON_PRIMARY_RIFLE; Player_Weapon_Primary = WEAPON_PRIMARY_RIFLE; }
+                        if (SW == 2) { Player_Weapon_Ammo_Shotgun = 10f; Player_Weapon_Ammo_Shotgun_Cartridge += 4; Player_Weapon_Primary_ChangeTo = WEAPON_PRIMARY_SHOTGUN; Player_Weapon_Primary = WEAPON_PRIMARY_SHOTGUN; }
                         // Clearing the switch empties the pickup, so it can be collected only
                         // once.
                         SetBlock_Sw(Ray_Pos.X, Ray_Pos.Y, 0);
@@ -745,7 +745,7 @@ namespace Blaster
             rnd = new System.Random();
             Player_Muzzle_Flashing = 1.0f;
             Rumble_Shoot_Pistol();
-            GameAudio.Play(212);
+            GameAudio.Play(Audio.WEAPON_PISTOL);
             Player_Weapon_Ammo_Pistol -= 1;
             if (Player_Weapon_Ammo_Pistol < 0) 
             {
@@ -778,7 +778,7 @@ namespace Blaster
             rnd = new System.Random();
             Player_Muzzle_Flashing = 1.0f;
             Rumble_Shoot_Shotgun();
-            GameAudio.Play(214);
+            GameAudio.Play(Audio.WEAPON_SHOTGUN);
             Player_Weapon_Ammo_Shotgun -= 1;
             if (Player_Weapon_Ammo_Shotgun < 0) 
             {
@@ -810,7 +810,7 @@ namespace Blaster
                 Player_Muzzle_Flashing = 1.0f;
             }
             Rumble_Shoot_Rifle();
-            GameAudio.Play(210);
+            GameAudio.Play(Audio.WEAPON_RIFLE);
             Player_Weapon_Ammo_Rifle -= 1;
             if (Player_Weapon_Ammo_Rifle < 0) 
             {
