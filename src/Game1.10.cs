@@ -29,7 +29,7 @@ namespace Blaster
             // when health runs out.
             if (HealthValue < 1) HealthValue = 1;
 
-            spriteBatch.Draw(Textures[100], new Rectangle(80, 590, HealthValue / 2, 55), new Rectangle(257, 656, (int)(HealthValue), 55), Color.White);
+            spriteBatch.Draw(Textures[100], new Rectangle(80, 590, HealthValue / 2, 55), new Rectangle(257, 656, HealthValue, 55), Color.White);
             spriteBatch.Draw(Textures[100], new Rectangle(80, 590, 128, 55), new Rectangle(0, 656, 128, 55), Color.White);
 
             int HealthPositionX = 8;
@@ -69,7 +69,7 @@ namespace Blaster
 
             //////////////
             // Draw Cartridge
-            spriteBatch.Draw(Textures[100], new Rectangle(1084, 520, GAME_STATE_GAME_ENDOFLEVEL, GAME_STATE_GAME_ENDOFLEVEL), new Rectangle(266, 382, 256, 256), Color.White);
+            spriteBatch.Draw(Textures[100], new Rectangle(1084, 520, 150, 150), new Rectangle(266, 382, 256, 256), Color.White);
 
             float tx, ty;
             tx = 0;
@@ -135,8 +135,8 @@ namespace Blaster
                     Battery = Color.White;
                     RemainingBattery = (byte)(loader * 2.5f);
                     Battery.R = (byte)(255 - RemainingBattery);
-                    Battery.G = (byte)(0);
-                    Battery.B = (byte)(RemainingBattery);
+                    Battery.G = 0;
+                    Battery.B = RemainingBattery;
                 }
             }
 
@@ -152,8 +152,8 @@ namespace Blaster
                     Battery = Color.White;
                     RemainingBattery = (byte)(loader * 2.5f);
                     Battery.B = (byte)(255 - RemainingBattery);
-                    Battery.R = (byte)(0);
-                    Battery.G = (byte)(RemainingBattery);
+                    Battery.R = 0;
+                    Battery.G = RemainingBattery;
 
                     spriteBatch.Draw(Textures[100], new Rectangle(210 + loader, 660, 5, 6), new Rectangle(929, 989, 2, 2), Battery);
                 }
@@ -164,7 +164,7 @@ namespace Blaster
             float StartCountdown_Shake = 0;
             if (GameStarting_Countdown > 0)
             {
-                StartCountdown_Shake = (float)(GameStarting_Countdown / C_RIFLE_DAMAGE);
+                StartCountdown_Shake = GameStarting_Countdown / 60f;
             }
 
             spriteBatch.Draw(Textures[100], new Rectangle(1030 - (hud_ShakerBaddies / 2), 360 - (hud_ShakerBaddies / 2), 200 + hud_ShakerBaddies, 200 + hud_ShakerBaddies), new Rectangle(0, 384, 256, 256), Color.White);
@@ -227,10 +227,10 @@ namespace Blaster
 
             if (G_Game_Mode == GAME_MODE_GESTATION)
             {
-                float RandomBlink = 0;
+                float Size_Boost = 0;
                 // Below 30*60 counter units, the red countdown text is drawn 0.25 larger.
-                if (G_GestionMode_Countdown < 30 * 60) RandomBlink = 0.25f;
-                Print_Text(560, 80, Covert_To_Counter(G_GestionMode_Countdown), Color.Red, 0.5f + RandomBlink, 1);
+                if (G_GestionMode_Countdown < 30 * 60) Size_Boost = 0.25f;
+                Print_Text(560, 80, Covert_To_Counter(G_GestionMode_Countdown), Color.Red, 0.5f + Size_Boost, 1);
                 Print_Text(520, 80, Covert_To_Counter(G_GestionMode_Countup), Color.PowderBlue, 0.5f, 1);
             }
         }
@@ -552,8 +552,8 @@ namespace Blaster
             if (Player_Direction_X > 0) ssEffects = SpriteEffects.FlipHorizontally;
 
             Color shieldColor = Color.White;
-            shieldColor.R = (byte)(255);
-            shieldColor.G = (byte)(255);
+            shieldColor.R = 255;
+            shieldColor.G = 255;
             shieldColor.B = (byte)(255 - (Player_Shield * 2.55f));
                         
 
@@ -615,13 +615,13 @@ namespace Blaster
         private Color Get_NRG_ColorValue(int Block_Location_x, int Block_Location_y)
         {
             // Spot Light
-            float Distance_FromPlayer_Length = this.GetBlock_NG(Block_Location_x * C_MAP_BLOCK_SIZE, Block_Location_y * C_MAP_BLOCK_SIZE) / 127.0f;
-            Color Somecol = Color.White;
-            Somecol *= Distance_FromPlayer_Length;
+            float Energy_Level = this.GetBlock_NG(Block_Location_x * C_MAP_BLOCK_SIZE, Block_Location_y * C_MAP_BLOCK_SIZE) / 127.0f;
+            Color Light_Color = Color.White;
+            Light_Color *= Energy_Level;
             // Alpha is reset to 255 after the scale, so the tile is darkened without becoming
             // transparent.
-            Somecol.A = 255;
-            return Somecol;
+            Light_Color.A = 255;
+            return Light_Color;
         }
         private void Draw_Map_Layer_0and1(float ScalePosition)
         {

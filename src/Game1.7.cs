@@ -18,7 +18,7 @@ namespace Blaster
 
 			Color background_color = Color.Black;
 			//---
-			if (G_Game_Mode != 200)
+			if (G_Game_Mode != GAME_MODE_GESTATION)
 			{
 				background_color = Color.Black;
 
@@ -28,9 +28,9 @@ namespace Blaster
 					background_color = Color.OrangeRed;
 					// On levels 4 and 8 the fog matches the orange clear colour, so faded geometry
 					// blends into the background.
-					G_Fog_Color.X = (float)(background_color.R / 255F);
-					G_Fog_Color.Y = (float)(background_color.G / 255F);
-					G_Fog_Color.Z = (float)(background_color.B / 255F);
+					G_Fog_Color.X = background_color.R / 255F;
+					G_Fog_Color.Y = background_color.G / 255F;
+					G_Fog_Color.Z = background_color.B / 255F;
 				}
 			}
 			else
@@ -55,7 +55,7 @@ namespace Blaster
 			float zoom_movement_addon = (float)Math.Sin(MathHelper.ToRadians(Player_Weapon_Aiming * 90));
 			// Aiming narrows the field of view by up to 15 degrees. Aiming 1 gives sin(90) = 1 and
 			// the full zoom.
-			Matrix ViewMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians((int)C_RIFLE_DAMAGE - zoom_movement_addon * 15), GraphicsDevice.Viewport.AspectRatio, .1F, 100.0F);
+			Matrix ViewMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60 - zoom_movement_addon * 15), GraphicsDevice.Viewport.AspectRatio, .1F, 100.0F);
 			G_Projection = ViewMatrix;
 
 			//---
@@ -68,17 +68,17 @@ namespace Blaster
 
 			//--- rifle bob anim ---
 			float rifle_bobbing_counter = (float)Math.Sin(MathHelper.ToRadians(Player_Bobbing_Counter));
-			G_Camera_Pos.Y = (float)(rifle_bobbing_counter * (.025F));
+			G_Camera_Pos.Y = rifle_bobbing_counter * .025F;
 			//---
 			if(Player_Death_Anim != -1) 
 			{
 				// The death sound plays once, on the first frame before the counter is stepped by
 				// 4.
-				if(Player_Death_Anim == 0) GameAudio.Play(20);
+				if(Player_Death_Anim == 0) GameAudio.Play(Audio.PLAYER_DEATH);
 				//---
 				Player_Death_Anim += 4;
 				//---
-				G_Camera_Pos.Y -= (float)(Player_Death_Anim / 10F);
+				G_Camera_Pos.Y -= Player_Death_Anim / 10F;
 				if(G_Camera_Pos.Y < -3) G_Camera_Pos.Y = -3;
 				//---
 				if(Player_Death_Anim > 550)
@@ -116,14 +116,14 @@ namespace Blaster
 			//-----------------POLYGONS-BASED-STUFF-----------------
 			for(int y=-range; y < range; y++)
 			{
-				y_pos_block = (int)(Player_Y / 64)+y;
+				y_pos_block = (int)(Player_Y / C_MAP_BLOCK_SIZE)+y;
 				//---
 				for(int x=-range; x < range; x++)
 				{
-					x_pos_block = (int)(Player_X / 64)+x;
+					x_pos_block = (int)(Player_X / C_MAP_BLOCK_SIZE)+x;
 					//---
-					cam_to_ceil.X = (x * 10) - ((Player_X % 64) * 10) / 64;
-					cam_to_ceil.Z = (y * 10) - ((Player_Y % 64) * 10) / 64;
+					cam_to_ceil.X = (x * 10) - ((Player_X % C_MAP_BLOCK_SIZE) * 10) / C_MAP_BLOCK_SIZE;
+					cam_to_ceil.Z = (y * 10) - ((Player_Y % C_MAP_BLOCK_SIZE) * 10) / C_MAP_BLOCK_SIZE;
 
 					// Shifts from the tile corner to the tile centre, which is half of the 10-unit
 					// tile.
@@ -136,14 +136,14 @@ namespace Blaster
 						// Culls tiles outside a wedge in front of the camera: |X|/(Z+10) above 1.1
 						// is off to the side and skipped. Z must exceed -10 first, so the divisor
 						// stays positive and never zero.
-						draw_alpha = (float)(cam_to_ceil2.X)/(float)(cam_to_ceil2.Z+10);
+						draw_alpha = cam_to_ceil2.X/(cam_to_ceil2.Z+10);
 						if(draw_alpha < 0) draw_alpha *= -1;
 					    if(draw_alpha <= 1.1F)
 						{
 							blck_level1_0 = Get_A_Block(x_pos_block, y_pos_block, 1);
 							blck_floor1 = Get_A_Block(x_pos_block, y_pos_block, 0);
 							//---
-							if(G_Game_Mode != 200 && blck_floor1 != 9 && (blck_level1_0 >= 16 || blck_floor1 != 0))
+							if(G_Game_Mode != GAME_MODE_GESTATION && blck_floor1 != 9 && (blck_level1_0 >= 16 || blck_floor1 != 0))
 							{
 								Draw_Ceiling(world_translation, ViewMatrix, cam_to_ceil + new Vector3(0, 10, 0), 206);
 							}
@@ -210,7 +210,7 @@ namespace Blaster
 									{
 										Draw_Model(119, world_translation, ViewMatrix, cam_to_ceil, 319, blck_level1_0 - 119);
 										//---
-										blck_sw = GetBlock_Sw(x_pos_block * 64, y_pos_block * 64);
+										blck_sw = GetBlock_Sw(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE);
 										temp_int = 132;
 										// Panel light cycle: every 5 frames the step advances, and
 										// step 0 of 10 shows texture 135 as a blink.
@@ -256,7 +256,7 @@ namespace Blaster
 									if(blck_level1_0 >= 140 && blck_level1_0 <= 143)
 									{
 										//--- CORPSE STAND 1 ---
-										Draw_Model(GAME_STATE_GAME_OVER, world_translation, ViewMatrix, cam_to_ceil, 340, blck_level1_0 - 140);
+										Draw_Model(140, world_translation, ViewMatrix, cam_to_ceil, 340, blck_level1_0 - 140);
 									}	
 									//---
 									if(blck_level1_0 >= 144 && blck_level1_0 <= 147)
@@ -287,9 +287,9 @@ namespace Blaster
 									// countdown or hold timer, Y is the open amount from 0 to 200.
 									// It is written back every frame it is drawn, so the animation
 									// only moves while the tile is in view.
-									if(blck_level1_0 >= GAME_STATE_GAME_ENDOFLEVEL_BONUS && blck_level1_0 <= 163)
+									if(blck_level1_0 >= 160 && blck_level1_0 <= 163)
 									{
-										blck_sw = GetBlock_Sw(x_pos_block * 64, y_pos_block * 64);
+										blck_sw = GetBlock_Sw(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE);
 										//---
 										temp_int2 = 1;
 										// The device opens only when the player stands on this
@@ -297,7 +297,7 @@ namespace Blaster
 										// Sw value is 0.
 										if(x*x+y*y <= 1 && blck_sw == 0) temp_int2 = 0;
 										//---
-										Vector2 level_end_bonus = GetBlock_SxSy(x_pos_block * 64, y_pos_block * 64);
+										Vector2 level_end_bonus = GetBlock_SxSy(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE);
 										///---
 										if(temp_int2 == 0 || (((level_end_bonus.Y > 0) && level_end_bonus.X == 200))) 
 										{
@@ -305,7 +305,7 @@ namespace Blaster
 											level_end_bonus.Y += 3;
 											// Y rises by 3 from 0 (3, 6, 9), so the sound plays on
 											// the first step, as the sibling device below does at 8.
-											if(level_end_bonus.Y == 3) GameAudio.Play(10000);
+											if(level_end_bonus.Y == 3) GameAudio.Play(Audio.DOOR_OPEN);
 											if(level_end_bonus.Y > 200) 
 											{
 												level_end_bonus.X = 25;
@@ -315,7 +315,7 @@ namespace Blaster
 										else 
 										{
 											level_end_bonus.X -= 1;
-											if(level_end_bonus.X == 2) GameAudio.Play(10010);
+											if(level_end_bonus.X == 2) GameAudio.Play(Audio.DOOR_CLOSE);
 											// After the hold timer runs out, the device closes by
 											// 2 per frame and is clamped at 0.
 											if(level_end_bonus.X <= 0) 
@@ -326,40 +326,40 @@ namespace Blaster
 											}
 										}
 										///---
-										SetBlock_SxSy(x_pos_block * 64, y_pos_block * 64, level_end_bonus);
+										SetBlock_SxSy(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE, level_end_bonus);
 										// Maps the open amount Y (0..200) to a lift of 0..10.
 										// Example: Y = 150 gives 75 - 25 = 50, then 50 * 10 / 25 =
 										// 20, clamped to 10.
-										float speed_up = (float)(level_end_bonus.Y/2-25);
-										speed_up = (speed_up * 10) / 25;
-										if(speed_up < 0) speed_up = 0;
-										if(speed_up > 10) speed_up = 10;
+										float lift = level_end_bonus.Y/2-25;
+										lift = (lift * 10) / 25;
+										if(lift < 0) lift = 0;
+										if(lift > 10) lift = 10;
 										// Lid angle ramps from 0 to 180 degrees. Example: Y = 52
 										// gives 26 - 2 = 24, then 24 * 90 / 25 = 86.4.
-										float ang = (float)(level_end_bonus.Y/2-2);
+										float ang = level_end_bonus.Y/2-2;
 										ang = (ang * 90) / 25;
 										if(ang < 0) ang = 0;
 										if(ang > 180) ang = 180;
-										float dist = (float)(level_end_bonus.Y/2-C_PISTOL_DAMAGE);
+										float dist = level_end_bonus.Y/2-40;
 										dist = (dist * 5) / 25;
 										if(dist < 0) dist = 0;
 										if(dist > 5) dist = 5;
 										///---
-										Vector3 bonuspos_start = new Vector3(0 , speed_up, 0);
+										Vector3 bonuspos_start = new Vector3(0 , lift, 0);
 										Vector3 bonuspos_add2 = new Vector3(dist, 0 , 0);
 										// The block offset 0..3 picks which axis and direction the
 										// two side parts slide apart along.
-										if(blck_level1_0 - GAME_STATE_GAME_ENDOFLEVEL_BONUS == 1) bonuspos_add2 = new Vector3(0, 0 , -dist);
-										if(blck_level1_0 - GAME_STATE_GAME_ENDOFLEVEL_BONUS == 3) bonuspos_add2 = new Vector3(0, 0 , dist);
-										if(blck_level1_0 - GAME_STATE_GAME_ENDOFLEVEL_BONUS == 0) bonuspos_add2 = new Vector3(-dist, 0 , 0);
+										if(blck_level1_0 - 160 == 1) bonuspos_add2 = new Vector3(0, 0 , -dist);
+										if(blck_level1_0 - 160 == 3) bonuspos_add2 = new Vector3(0, 0 , dist);
+										if(blck_level1_0 - 160 == 0) bonuspos_add2 = new Vector3(-dist, 0 , 0);
 										//---
-										Draw_Model(GAME_STATE_GAME_ENDOFLEVEL_BONUS, world_translation, ViewMatrix, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - GAME_STATE_GAME_ENDOFLEVEL_BONUS);
+										Draw_Model(160, world_translation, ViewMatrix, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - 160);
 										//---
-										Draw_Model(161, world_translation, ViewMatrix, ang, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - GAME_STATE_GAME_ENDOFLEVEL_BONUS);
+										Draw_Model(161, world_translation, ViewMatrix, ang, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - 160);
 										//---
-										Draw_Model(162, world_translation, ViewMatrix, cam_to_ceil + bonuspos_add2, 360, blck_level1_0 - GAME_STATE_GAME_ENDOFLEVEL_BONUS);
+										Draw_Model(162, world_translation, ViewMatrix, cam_to_ceil + bonuspos_add2, 360, blck_level1_0 - 160);
 										//---
-										Draw_Model(163, world_translation, ViewMatrix, cam_to_ceil - bonuspos_add2, 360, blck_level1_0 - GAME_STATE_GAME_ENDOFLEVEL_BONUS);
+										Draw_Model(163, world_translation, ViewMatrix, cam_to_ceil - bonuspos_add2, 360, blck_level1_0 - 160);
 									}
 									
 									if(blck_level1_0 >= 164 && blck_level1_0 <= 167)
@@ -382,7 +382,7 @@ namespace Blaster
 									//---
 									if(blck_level1_0 >= 172 && blck_level1_0 <= 175)
 									{
-										blck_sw = GetBlock_Sw(x_pos_block * 64, y_pos_block * 64);
+										blck_sw = GetBlock_Sw(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE);
 										//---
 										temp_int2 = 1;
 										// Same open and close rule as the device above, but
@@ -390,13 +390,13 @@ namespace Blaster
 										// times differ.
 										if(x*x+y*y <= 1 && blck_sw == 0) temp_int2 = 0;
 										//---
-										Vector2 level_end_bonus = GetBlock_SxSy(x_pos_block * 64, y_pos_block * 64);
+										Vector2 level_end_bonus = GetBlock_SxSy(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE);
 										///---
 										if(temp_int2 == 0 || (((level_end_bonus.Y > 0) && level_end_bonus.X == 200))) 
 										{
 											level_end_bonus.X = 100;
 											level_end_bonus.Y += 8;
-											if(level_end_bonus.Y == 8) GameAudio.Play(10000);
+											if(level_end_bonus.Y == 8) GameAudio.Play(Audio.DOOR_OPEN);
 											if(level_end_bonus.Y > 200) 
 											{
 												level_end_bonus.X = 175;
@@ -406,7 +406,7 @@ namespace Blaster
 										else 
 										{
 											level_end_bonus.X -= 1;
-											if(level_end_bonus.X == 2) GameAudio.Play(10010);
+											if(level_end_bonus.X == 2) GameAudio.Play(Audio.DOOR_CLOSE);
 											if(level_end_bonus.X <= 0) 
 											{
 												level_end_bonus.X = 0;
@@ -415,7 +415,7 @@ namespace Blaster
 											}
 										}
 										///---
-										SetBlock_SxSy(x_pos_block * 64, y_pos_block * 64, level_end_bonus);
+										SetBlock_SxSy(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE, level_end_bonus);
 
 										///---
 										Vector3 bonuspos_start = new Vector3(0 , level_end_bonus.Y * 10F/200F, 0);
@@ -506,7 +506,7 @@ namespace Blaster
 								else
 								{
 									//--- sprite fire ---
-									Create_A_Particle_Fire_1(new Vector2((float)(x_pos_block*64)+32, (float)(y_pos_block*64)+32));
+									Create_A_Particle_Fire_1(new Vector2(x_pos_block*C_MAP_BLOCK_SIZE+32, y_pos_block*C_MAP_BLOCK_SIZE+32));
 								}
 							}
 						}
@@ -606,7 +606,7 @@ namespace Blaster
 				GraphicsDevice.DepthStencilState = DepthStencilState.DepthRead;
     			GraphicsDevice.BlendState = BlendState.Additive;
 				//---
-				int temp_int3 = 9 + G_Random.Next(4);
+				int flash_texture = 9 + G_Random.Next(4);
 				//---
 				temp_matrix = world_rotation;
 				temp_matrix *= Matrix.CreateRotationY(MathHelper.ToRadians(180));
@@ -624,14 +624,14 @@ namespace Blaster
 				for(int i=0;i<10;i++)
 				{
 					//---
-					temp_int3 = 9 + G_Random.Next(4);
+					flash_texture = 9 + G_Random.Next(4);
 					//---
 					temp_matrix = world_rotation;
 					temp_matrix *= Matrix.CreateRotationY(MathHelper.ToRadians(180));
-					temp_matrix *= Matrix.CreateScale(0.021F + (float)(i/300F) + Player_Weapon_Primary/100F);
+					temp_matrix *= Matrix.CreateScale(0.021F + i/300F + Player_Weapon_Primary/100F);
 					temp_matrix *= Matrix.CreateTranslation(cam_to_ceil + world_rotation.Right * 0 + world_rotation.Down * 0.14F + temp_vector3);
 					//---
-					Draw_Model(9 , world_translation, ViewMatrix, temp_matrix, temp_int3, 0.62F * Player_Muzzle_Flashing);
+					Draw_Model(9 , world_translation, ViewMatrix, temp_matrix, flash_texture, 0.62F * Player_Muzzle_Flashing);
 				}
 				//---
 				GraphicsDevice.DepthStencilState = DepthStencilState.Default;
@@ -659,7 +659,7 @@ namespace Blaster
 				else
 				{
 					Draw_Model(11 , world_translation, ViewMatrix, temp_matrix, 131, 1F);
-					Draw_Model(G_MAX_GAMELEVEL , world_translation, ViewMatrix, temp_matrix, 134, 1F);
+					Draw_Model(12 , world_translation, ViewMatrix, temp_matrix, 134, 1F);
 				}
 			}
 			
@@ -679,7 +679,7 @@ namespace Blaster
 			Vector2 copy_temp_v2 = new Vector2(0, 0);
 			Vector3 copy_temp_v3 = new Vector3(0, 0, 0);
 			//---
-			projection_matrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians((int)C_RIFLE_DAMAGE), GraphicsDevice.Viewport.AspectRatio, .1F, 200.0F);
+			projection_matrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60), GraphicsDevice.Viewport.AspectRatio, .1F, 200.0F);
 			world_translation = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Direction, new Vector3(0, 1, 0));
 			// The projection and view built above are overwritten here, so particles always share
 			// the level's camera matrices.

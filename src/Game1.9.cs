@@ -241,7 +241,7 @@ namespace Blaster
                 if ((Counter < Text_Length) && (i == Counter - 1) && Str.Substring(i, 1) != " ")
                 {
                     if ((G_Frame_Counter % 4) == 0)
-                        GameAudio.Play(50);
+                        GameAudio.Play(Audio.BEEP_2);
                 }
 
 
@@ -549,7 +549,7 @@ namespace Blaster
             RedBright.B = (byte)(Bright * 5f);
 
             // Because R is always at least 127, this colour never equals Black.
-            if (RedBright == Color.Black) RedBright.R = (byte)(1);
+            if (RedBright == Color.Black) RedBright.R = 1;
 
             Print_Text(440, 370, "a  TO CONTINUE", RedBright, 0.45f, 1, 0);
         }
@@ -567,7 +567,7 @@ namespace Blaster
             RedBright.G = (byte)(Bright * 5f);
             RedBright.B = (byte)(Bright * 5f);
 
-            if (RedBright == Color.Black) RedBright.R = (byte)(1);
+            if (RedBright == Color.Black) RedBright.R = 1;
 
             Print_Text(290, 310, "b  GAME OVER b ", RedBright, 0.75f, 1, 1);
 
@@ -604,7 +604,7 @@ namespace Blaster
             // A segment is drawn when Score*10 exceeds 10-i, so i=0 is never lit and the top
             // segment needs more than a full score. For example, a score of 550 lights i from 5 to
             // 10, which is 6 segments.
-            float Score = (float)Player_Score / (1000f);
+            float Score = Player_Score / 1000f;
             for (int i = 0; i <= 10; i++)
             {
                 if ((Score * 10f) > (10 - i))
@@ -726,7 +726,7 @@ namespace Blaster
             // The ping sound plays only for contacts closer than 480 units.
             if (Coords.Length() < (60 * 8))
             {
-                GameAudio.Play(60);
+                GameAudio.Play(Audio.RADAR_BEEP);
             }
         }
         
