@@ -196,7 +196,7 @@ namespace Blaster
             if (Image == 128 || Image == 129)
             {
                 Vector2 blockSxSy = this.GetBlock_SxSy(Bx * 64, By * 64);
-                float num3 = (new Vector2(this.Player_X, this.Player_Y) - new Vector2((float)(Bx * 64 + 32), (float)(By * 64 + 32))).Length();
+                float num3 = (new Vector2(this.Player_X, this.Player_Y) - new Vector2(Bx * 64 + 32, By * 64 + 32)).Length();
                 if (num3 < 64f)
                 {
                     if (this.G_Frame_Counter / 15 % 2 == 0)
@@ -220,8 +220,7 @@ namespace Blaster
                     }
                 }
                 this.SetBlock_SxSy(Bx * 64, By * 64, blockSxSy);
-                int x = (int)blockSxSy.X;
-                num = x;
+                num = (int)blockSxSy.X;
                 num2 = 0;
                 if (Image == 128)
                 {
@@ -291,7 +290,7 @@ namespace Blaster
                 Image += this.G_Frame_Counter / 8 % 16;
             }
             // Bobs the pickup up and down by 4 px, completing one full sine cycle every 60 frames.
-            Screen_Y = Screen_Y - 4 + (int)(4.0 * Math.Sin((double)MathHelper.ToRadians((float)(this.G_Frame_Counter * 6))));
+            Screen_Y = Screen_Y - 4 + (int)(4.0 * Math.Sin(MathHelper.ToRadians(this.G_Frame_Counter * 6)));
             int num = Image % 16;
             int num2 = Image / 16;
             this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null);
@@ -355,19 +354,19 @@ namespace Blaster
                             {
                                 if (j < this.Map_Area_Mins.X)
                                 {
-                                    this.Map_Area_Mins.X = (float)j;
+                                    this.Map_Area_Mins.X = j;
                                 }
                                 if (j > this.Map_Area_Maxs.X)
                                 {
-                                    this.Map_Area_Maxs.X = (float)j;
+                                    this.Map_Area_Maxs.X = j;
                                 }
                                 if (i < this.Map_Area_Mins.Y)
                                 {
-                                    this.Map_Area_Mins.Y = (float)i;
+                                    this.Map_Area_Mins.Y = i;
                                 }
                                 if (i > this.Map_Area_Maxs.Y)
                                 {
-                                    this.Map_Area_Maxs.Y = (float)i;
+                                    this.Map_Area_Maxs.Y = i;
                                 }
                             }
                         }
@@ -437,7 +436,7 @@ namespace Blaster
 
         private void Print(int Scr_X, int Scr_Y, string Text, Color Text_Color)
         {
-            this.Print(new Vector2((float)Scr_X, (float)Scr_Y), Text, Text_Color);
+            this.Print(new Vector2(Scr_X, Scr_Y), Text, Text_Color);
         }
 
         private void Print(Vector2 Scr_XY, string Text, Color Text_Color)
@@ -462,11 +461,11 @@ namespace Blaster
                 // The sample ring uses sin(deg*r/2) with no factor on the outside, so every offset
                 // lies within 1 px of the point. RadiusToCheck changes the angle, not the
                 // distance.
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin((double)(MathHelper.ToRadians((float)num) * RadiusToCheck / 2f)), (float)Math.Cos((double)(MathHelper.ToRadians((float)num) * RadiusToCheck / 2f)))) != 0)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck / 2f), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck / 2f))) != 0)
                 {
                     return 1;
                 }
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin((double)(MathHelper.ToRadians((float)num) * RadiusToCheck)), (float)Math.Cos((double)(MathHelper.ToRadians((float)num) * RadiusToCheck)))) != 0)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck))) != 0)
                 {
                     return 1;
                 }
@@ -479,11 +478,11 @@ namespace Blaster
             // Same as above, but tests 360 one-degree steps and hits only on the given tile index.
             for (int num = 0; num < 360; num++)
             {
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin((double)(MathHelper.ToRadians((float)num) * RadiusToCheck / 2f)), (float)Math.Cos((double)(MathHelper.ToRadians((float)num) * RadiusToCheck / 2f)))) == ImageToTest)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck / 2f), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck / 2f))) == ImageToTest)
                 {
                     return 1;
                 }
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin((double)(MathHelper.ToRadians((float)num) * RadiusToCheck)), (float)Math.Cos((double)(MathHelper.ToRadians((float)num) * RadiusToCheck)))) == ImageToTest)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck))) == ImageToTest)
                 {
                     return 1;
                 }
@@ -552,7 +551,7 @@ namespace Blaster
             Color color = this.Block_ColorData[num7, num8];
             // A texel counts as solid when its RGB sum is nonzero, so pure black pixels never
             // collide, whatever their alpha.
-            num = (int)(color.R + color.G + color.B);
+            num = color.R + color.G + color.B;
             if (num > 0)
             {
                 return num4;
@@ -592,7 +591,7 @@ namespace Blaster
                 return 0;
             }
             Color color = this.Block_ColorData[num7, num8];
-            num = (int)(color.R + color.G + color.B);
+            num = color.R + color.G + color.B;
             if (num > 0)
             {
                 return num4;
@@ -703,7 +702,7 @@ namespace Blaster
                 }
             }
             // The sound plays for every pickup id, including ids that have no effect above.
-            this.GameAudio.Play(450);
+            this.GameAudio.Play(Audio.GAME_COLLECT_1);
             return num;
         }
 
@@ -821,8 +820,7 @@ namespace Blaster
             }
             num = this.Map_Data[num2, num3];
             num >>= 32;
-            int result = (int)(num & 255L);
-            return result;
+            return (int)(num & 255L);
         }
 
         public void SetBlock_Sw(float Check_px, float Check_py, int Sw_Value)
@@ -872,8 +870,7 @@ namespace Blaster
             num = this.Map_Data[num2, num3];
             num >>= 32;
             // The mask selects bits 56-63 of the cell, shifted down to 0-255.
-            int result = (int)((num & 4278190080L) >> 24);
-            return result;
+            return (int)((num & 4278190080L) >> 24);
         }
 
         public void SetBlock_NG(int Check_px, int Check_py, int NG_Value)
@@ -929,7 +926,7 @@ namespace Blaster
 
         private int Find_Baddie_Space()
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < BADDIE_MAX_DATA; i++)
             {
                 if (this.Baddie_Data[i].Image == 0)
                 {
@@ -943,7 +940,7 @@ namespace Blaster
 
         private void Clear_ALL_Baddie_Data()
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < BADDIE_MAX_DATA; i++)
             {
                 this.Baddie_Data[i] = new Game1.Class_Baddies();
             }
@@ -951,7 +948,7 @@ namespace Blaster
 
         private void Clear_A_Single_Baddie_Data(Vector2 Baddie_Coords_To_Kill)
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < BADDIE_MAX_DATA; i++)
             {
                 Vector2 coords = this.Baddie_Data[i].Coords;
                 if (this.Baddie_Data[i].Image > 0)

@@ -17,8 +17,7 @@ namespace Blaster
         /// </summary>
         private int Create_A_Baddie(int Baddie_Type, Vector2 Coords)
         {
-            int tmpInt2 = Get_Baddie_Starting_Health(Baddie_Type);
-            return Create_A_Baddie(Baddie_Type, Coords, tmpInt2);
+            return Create_A_Baddie(Baddie_Type, Coords, Get_Baddie_Starting_Health(Baddie_Type));
         }
         /// <summary>
         /// Places the alien in whatever slot Find_Baddie_Space returns.
@@ -65,17 +64,17 @@ namespace Blaster
         }
         private void Create_Baddies()
         {
-            // The 200-slot size is repeated as a literal in every loop over Baddie_Data, so all of
-            // them must change together.
-            Baddie_Data = new Class_Baddies[200];
+            // Both arrays hold BADDIE_MAX_DATA slots, and every loop over Baddie_Data uses the same
+            // bound.
+            Baddie_Data = new Class_Baddies[BADDIE_MAX_DATA];
 
 
-            Baddie_Raw_Data = new long[200];
+            Baddie_Raw_Data = new long[BADDIE_MAX_DATA];
 
 
             Random oRandom = new Random();
 
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < BADDIE_MAX_DATA; i++)
             {
                 Baddie_Data[i] = new Class_Baddies();
                 Baddie_Data[i].Image = 1;
@@ -116,7 +115,7 @@ namespace Blaster
             G_Baddies_Count = 0;
 
             int tmpInt = 0;
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < BADDIE_MAX_DATA; i++)
             {
                 tmpInt = Baddie_Data[i].Image;
 
@@ -136,11 +135,11 @@ namespace Blaster
                         {
 
                       
-                        // The dispatch compares Image against these constants. Only aliens inside
+                        // Images below 10 and Image 20 have their own update methods. Only aliens inside
                         // the 1024 by 832 box around the player reach this point. Aliens outside
                         // it are neither moved nor animated, but are still counted above.
-                        if (tmpInt < GAME_STATE_PRESS_START) Update_Baddies_Alien_2(i);
-                        if (tmpInt == GAME_STATE_MENU_MAIN) Update_Baddies_Alien_20(i);
+                        if (tmpInt < 10) Update_Baddies_Alien_2(i);
+                        if (tmpInt == 20) Update_Baddies_Alien_20(i);
                       
 
                         // The range is reset every frame so that one alien's death range can never
@@ -173,15 +172,15 @@ namespace Blaster
 
                             Baddie_Data[i].Anim_Looping = false;
                         }
-                        // Animation time in milliseconds is Anim_Current / C_RIFLE_DAMAGE * 2.5 *
+                        // Animation time in milliseconds is Anim_Current / 60 * 2.5 *
                         // 1000. It is split into whole seconds and a 0-999 remainder, so 2750 ms
                         // becomes 2 s and 750 ms.
-                        int tmpInt2 = (int)(Baddie_Data[i].Anim_Current / C_RIFLE_DAMAGE * 2.5f * 1000f);
+                        int Anim_Time_Ms = (int)(Baddie_Data[i].Anim_Current / 60f * 2.5f * 1000f);
 
-                        TimeSpan tmpTS = new TimeSpan(0, 0, 0, tmpInt2 / 1000, tmpInt2 % 1000);
+                        TimeSpan Anim_Time = new TimeSpan(0, 0, 0, Anim_Time_Ms / 1000, Anim_Time_Ms % 1000);
                         // Passing false makes the time an absolute clip position rather than a
                         // step, so the pose always follows Anim_Current.
-                        Baddie_Data[i].Anim_Player.Update(tmpTS, false, Matrix.Identity);
+                        Baddie_Data[i].Anim_Player.Update(Anim_Time, false, Matrix.Identity);
                         Baddie_Data[i].Anim_Current += 0.5f;
                         // A looping walk wraps to Anim_Start. A non-looping death clip is held at
                         // Anim_End so the corpse keeps its final pose.
@@ -207,19 +206,19 @@ namespace Blaster
         private int Get_Distance_ToClosest_Alien_1(int REF_ID)
         {
             int IDClosest = -1;
-            float tmpLength = 48;
-            float ClosestLength = 0;
+            float ClosestLength = 48;
+            float Distance = 0;
 
             Vector2 tmpCoords = Baddie_Data[REF_ID].Coords;
 
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < BADDIE_MAX_DATA; i++)
             {
                 if ((Baddie_Data[i].Image == 1) & !(REF_ID == i))
                 {
-                    ClosestLength = (Baddie_Data[i].Coords - tmpCoords).Length();
-                    if (ClosestLength <= tmpLength)
+                    Distance = (Baddie_Data[i].Coords - tmpCoords).Length();
+                    if (Distance <= ClosestLength)
                     {
-                        tmpLength = ClosestLength;
+                        ClosestLength = Distance;
                         IDClosest = i;
                     }
                 }
@@ -402,7 +401,7 @@ namespace Blaster
             {
                 Baddie_Data[counter].IsAlive = false;
                 Create_A_Particle_Baddie_Split_1(counter);
-                GameAudio.Play(510);
+                GameAudio.Play(Audio.BADDIE_DEATH_1);
             }
 
             Check_Player_Collision(tmpNewCoords, 48, 0.5f);
@@ -412,7 +411,7 @@ namespace Blaster
             Baddie_Data[counter].RotationAngleDegrees = tmpRotationAngleDegrees;
         }
         /// <summary>
-        /// The main alien behaviour, dispatched for Image values below GAME_STATE_PRESS_START.
+        /// The main alien behaviour, dispatched for Image values below 10.
         /// </summary>
         private void Update_Baddies_Alien_2(int counter)
         {
@@ -463,7 +462,7 @@ namespace Blaster
 
 
                 float MaxPlayerSeenDistance = 384;
-                if (G_Game_Mode == 200) MaxPlayerSeenDistance = 960;        // Greater vision radius for playing in editor
+                if (G_Game_Mode == GAME_MODE_GESTATION) MaxPlayerSeenDistance = 960;        // Greater vision radius for playing in editor
 
 
                 // Steering happens only when the player is within the sight distance. Outside it,
@@ -482,8 +481,8 @@ namespace Blaster
                             Baddie_Data[counter].Override_Countdown = 20 + G_Random.Next(30);
                             // Next(-100, 100) yields -100 to 99, so each component falls between
                             // -10.0 and 9.9.
-                            Baddie_Data[counter].Override_Direction.X = (float)(G_Random.Next(-100, 100) / 10.0f);
-                            Baddie_Data[counter].Override_Direction.Y = (float)(G_Random.Next(-100, 100) / 10.0f);
+                            Baddie_Data[counter].Override_Direction.X = G_Random.Next(-100, 100) / 10.0f;
+                            Baddie_Data[counter].Override_Direction.Y = G_Random.Next(-100, 100) / 10.0f;
                         }
                     }
 
@@ -566,8 +565,8 @@ namespace Blaster
                     if (Baddie_Data[counter].Override_Countdown <= 0)
                     {
                         Baddie_Data[counter].Override_Countdown = 30 + G_Random.Next(90);
-                        Baddie_Data[counter].Override_Direction.X = (float)(G_Random.Next(-100, 100) / 10.0f);
-                        Baddie_Data[counter].Override_Direction.Y = (float)(G_Random.Next(-100, 100) / 10.0f);
+                        Baddie_Data[counter].Override_Direction.X = G_Random.Next(-100, 100) / 10.0f;
+                        Baddie_Data[counter].Override_Direction.Y = G_Random.Next(-100, 100) / 10.0f;
                     }
                     else
                     {
@@ -592,9 +591,9 @@ namespace Blaster
                             // whole frame lasts two updates and a step can sound twice.
                             if (G_Random.Next(1000) < 800)
                             {
-                                if (tmpAnimFrame == 1) GameAudio.Play(600);
+                                if (tmpAnimFrame == 1) GameAudio.Play(Audio.BADDIE_1_FRAME_1);
 
-                                if (tmpAnimFrame == 8) GameAudio.Play(610);
+                                if (tmpAnimFrame == 8) GameAudio.Play(Audio.BADDIE_1_FRAME_8);
                             }
 
                         }
@@ -602,9 +601,9 @@ namespace Blaster
                         {
                             if (G_Random.Next(1000) < 800)
                             {
-                                if (tmpAnimFrame == 1) GameAudio.Play(620);
+                                if (tmpAnimFrame == 1) GameAudio.Play(Audio.BADDIE_7_FRAME_1);
 
-                                if (tmpAnimFrame == 8) GameAudio.Play(630);
+                                if (tmpAnimFrame == 8) GameAudio.Play(Audio.BADDIE_7_FRAME_8);
                             }
 
                         }
@@ -618,17 +617,17 @@ namespace Blaster
                     Baddie_Data[counter].IsAlive = false;
                     Create_A_Particle_Baddie_Split_1(counter);
                     // Death sounds are 510 plus 10 for each type above 1. Type 8 gives 580.
-                    if (Baddie_Type == 1) GameAudio.Play(510);
-                    if (Baddie_Type == 2) GameAudio.Play(520);
-                    if (Baddie_Type == 3) GameAudio.Play(530);
-                    if (Baddie_Type == 4) GameAudio.Play(540);
-                    if (Baddie_Type == 5) GameAudio.Play(550);
-                    if (Baddie_Type == 6) GameAudio.Play(560);
-                    if (Baddie_Type == 7) GameAudio.Play(570);
-                    if (Baddie_Type == 8) GameAudio.Play(580);
+                    if (Baddie_Type == 1) GameAudio.Play(Audio.BADDIE_DEATH_1);
+                    if (Baddie_Type == 2) GameAudio.Play(Audio.BADDIE_DEATH_2);
+                    if (Baddie_Type == 3) GameAudio.Play(Audio.BADDIE_DEATH_3);
+                    if (Baddie_Type == 4) GameAudio.Play(Audio.BADDIE_DEATH_4);
+                    if (Baddie_Type == 5) GameAudio.Play(Audio.BADDIE_DEATH_5);
+                    if (Baddie_Type == 6) GameAudio.Play(Audio.BADDIE_DEATH_6);
+                    if (Baddie_Type == 7) GameAudio.Play(Audio.BADDIE_DEATH_7);
+                    if (Baddie_Type == 8) GameAudio.Play(Audio.BADDIE_DEATH_8);
 
-                    // In game mode 200, each kill adds 180 to G_GestionMode_Countdown.
-                    if (G_Game_Mode == 200)
+                    // In GAME_MODE_GESTATION, each kill adds 180 to G_GestionMode_Countdown.
+                    if (G_Game_Mode == GAME_MODE_GESTATION)
                     {
                         G_GestionMode_Countdown = G_GestionMode_Countdown + 180;
                     }
@@ -642,7 +641,7 @@ namespace Blaster
             }
         }
         /// <summary>
-        /// Dispatched when Image equals GAME_STATE_MENU_MAIN. It crawls at 0.1 units per frame.
+        /// Dispatched when Image equals 20. It crawls at 0.1 units per frame.
         /// </summary>
         private void Update_Baddies_Alien_20(int counter)
         {
@@ -798,7 +797,7 @@ namespace Blaster
             {
                 Baddie_Data[counter].IsAlive = false;
                 Create_A_Particle_Baddie_Split_1(counter);
-                GameAudio.Play(510);
+                GameAudio.Play(Audio.BADDIE_DEATH_1);
             }
 
             Baddie_Data[counter].Image = Baddie_Type;
