@@ -603,11 +603,11 @@ namespace Blaster
             Vector2 Baddie_Location = Baddie_Data[REF_ID].Coords;
 
             // Scans a fixed 200 slots. Baddie_Data must hold at least that many entries.
-            for (int counter = 0; counter < 200; counter++)
+            for (int counter = 0; counter < BADDIE_MAX_DATA; counter++)
             {
-                // Soldiers are identified by Image == GAME_STATE_PRESS_START. The slot asking is
+                // Soldiers are identified by Image == 10. The slot asking is
                 // skipped so it never finds itself.
-                if ((Baddie_Data[counter].Image == GAME_STATE_PRESS_START) && (REF_ID != counter))
+                if ((Baddie_Data[counter].Image == 10) && (REF_ID != counter))
                 {
                     Baddie_Distance = (Baddie_Data[counter].Coords - Baddie_Location).Length();
 
@@ -635,7 +635,7 @@ namespace Blaster
             float Baddie_Distance;
             Vector2 Baddie_Location = Baddie_Data[REF_ID].Coords;
 
-            for (int counter = 0; counter < 200; counter++)
+            for (int counter = 0; counter < BADDIE_MAX_DATA; counter++)
             {
                 // Any live, non-zero image counts, whatever its kind, which includes soldiers,
                 // civilians and pods.
@@ -783,13 +783,13 @@ namespace Blaster
             float Baddie_Distance, Closest_Distance = 24f * 2f;
             Vector2 Baddie_Location = Baddie_Data[REF_ID].Coords;
 
-            for (int counter = 0; counter < 200; counter++)
+            for (int counter = 0; counter < BADDIE_MAX_DATA; counter++)
             {
                 if (REF_ID != counter)
                 {
                     // ----------------------
                     // Soldier or Civilian
-                    if (Baddie_Data[counter].Image == GAME_STATE_PRESS_START || Baddie_Data[counter].Image == 11)
+                    if (Baddie_Data[counter].Image == 10 || Baddie_Data[counter].Image == 11)
                     {
                         Baddie_Distance = (Baddie_Data[counter].Coords - Baddie_Location).Length();
 
@@ -815,10 +815,10 @@ namespace Blaster
             float Baddie_Distance, Closest_Distance = 24f * 2f;
             Vector2 Baddie_Location = Baddie_Data[REF_ID].Coords;
 
-            for (int counter = 0; counter < 200; counter++)
+            for (int counter = 0; counter < BADDIE_MAX_DATA; counter++)
             {
                 // Soldier ONLY
-                if ((Baddie_Data[counter].Image == GAME_STATE_PRESS_START) && (REF_ID != counter))
+                if ((Baddie_Data[counter].Image == 10) && (REF_ID != counter))
                 {
                     Baddie_Distance = (Baddie_Data[counter].Coords - Baddie_Location).Length();
 
@@ -844,10 +844,10 @@ namespace Blaster
             float Baddie_Distance, Closest_Distance = 512f;
             Vector2 Baddie_Location = Baddie_Data[REF_ID].Coords;
 
-            for (int counter = 0; counter < 200; counter++)
+            for (int counter = 0; counter < BADDIE_MAX_DATA; counter++)
             {
                 // Escape Pod ONLY
-                if ((Baddie_Data[counter].Image == GAME_STATE_MENU_MAIN) && (REF_ID != counter))
+                if ((Baddie_Data[counter].Image == 20) && (REF_ID != counter))
                 {
                     Baddie_Distance = (Baddie_Data[counter].Coords - Baddie_Location).Length();
 
@@ -869,7 +869,7 @@ namespace Blaster
         private void Update_Humans_Soldier_1(int counter)
         {
             // The image id marks this slot as a soldier for the soldier and human searches.
-            int ally_image = GAME_STATE_PRESS_START;
+            int ally_image = 10;
             Vector2 ally_CurrentPosition = Baddie_Data[counter].Coords;
             Vector2 old_ally_CurrentPosition = ally_CurrentPosition;
             int ally_Face_Direction = Baddie_Data[counter].Face_Direction;

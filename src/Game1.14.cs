@@ -23,14 +23,14 @@ namespace Blaster
 
             Vector2 Old_Coords = New_Coords;
             int New_Direction = Baddie_Data[counter].Face_Direction;
-            float Move_X_Speed = 2.0f;
+            float Move_Speed = 2.0f;
 
             float New_Rotation_Angle = Baddie_Data[counter].RotationAngleDegrees;
 
             int AI_Mode = Baddie_Data[counter].AI_Mode;
 
 
-            Vector2 Compare = Baddie_Data[counter].Coords - new Vector2(Player_X, Player_Y);
+            Vector2 Player_To_Pod = Baddie_Data[counter].Coords - new Vector2(Player_X, Player_Y);
             Vector2 Movement = new Vector2(0, 0);
             Vector2 Movement_Rotation = new Vector2(0, 0);
 
@@ -38,7 +38,7 @@ namespace Blaster
             {
                 Baddie_Data[counter].Frame_Walk_Anim = 0.0f;
                 New_Rotation_Angle = 0;
-                if (Compare.Length() <= 64000.0f)
+                if (Player_To_Pod.Length() <= 64000.0f)
                 {
                     AI_Mode = 1;
                 }
@@ -49,13 +49,13 @@ namespace Blaster
             {
                 New_Rotation_Angle += (1 + AI_Mode * AI_Mode);
 
-                int CheckBaddie = Get_Distance_ToClosest_Human_ANY(counter);
-                if (CheckBaddie != -1)
+                int Human_REF_ID = Get_Distance_ToClosest_Human_ANY(counter);
+                if (Human_REF_ID != -1)
                 {
-                    float dis = (Baddie_Data[counter].Coords - Baddie_Data[CheckBaddie].Coords).Length();
-                    if (dis < 32)
+                    float Human_Distance = (Baddie_Data[counter].Coords - Baddie_Data[Human_REF_ID].Coords).Length();
+                    if (Human_Distance < 32)
                     {
-                        Baddie_Data[CheckBaddie].Image = 0;
+                        Baddie_Data[Human_REF_ID].Image = 0;
                         AI_Mode = AI_Mode + 1;
                         Baddie_Data[counter].Frame_Walk_Anim = Baddie_Data[counter].Frame_Walk_Anim + 1;
                     }
@@ -66,15 +66,15 @@ namespace Blaster
             if (AI_Mode >= 5)
             {
                 // Setup Direction and Check walls
-                Compare = Vector2.Normalize(Compare);
-                Movement.X = Compare.X * (float)Math.Cos(MathHelper.ToRadians(New_Rotation_Angle));
-                Movement.X = Movement.X + Compare.Y * (float)Math.Sin(MathHelper.ToRadians(New_Rotation_Angle));
-                Movement.Y = Compare.Y * (float)Math.Cos(MathHelper.ToRadians(New_Rotation_Angle));
-                Movement.Y = Movement.Y - Compare.X * (float)Math.Sin(MathHelper.ToRadians(New_Rotation_Angle));
+                Player_To_Pod = Vector2.Normalize(Player_To_Pod);
+                Movement.X = Player_To_Pod.X * (float)Math.Cos(MathHelper.ToRadians(New_Rotation_Angle));
+                Movement.X = Movement.X + Player_To_Pod.Y * (float)Math.Sin(MathHelper.ToRadians(New_Rotation_Angle));
+                Movement.Y = Player_To_Pod.Y * (float)Math.Cos(MathHelper.ToRadians(New_Rotation_Angle));
+                Movement.Y = Movement.Y - Player_To_Pod.X * (float)Math.Sin(MathHelper.ToRadians(New_Rotation_Angle));
 
                 Movement_Rotation.X = (float)Math.Sin(MathHelper.ToRadians(New_Rotation_Angle));
                 Movement_Rotation.Y = -(float)Math.Cos(MathHelper.ToRadians(New_Rotation_Angle));
-                Movement_Rotation = Movement_Rotation * Move_X_Speed;
+                Movement_Rotation = Movement_Rotation * Move_Speed;
 
                 New_Coords.X = New_Coords.X + Movement_Rotation.X;
                 if (Check_Map_Collision(New_Coords + Movement_Rotation * 0) != 0)
@@ -96,17 +96,16 @@ namespace Blaster
             Baddie_Data[counter].AI_Mode = AI_Mode;
         }
 
-        int Check_Baddie_Collision(Vector2 Check_pxpy, float Check_RadiusOfContact, float Damage_If_Hit)
+        int Check_Baddie_Collision(Vector2 Check_Position, float Check_RadiusOfContact, float Damage_If_Hit)
         {
-            Vector2 Compare = new Vector2(0, 0);
             float Compare_Float = -1;
 
-            for (int counter = 0; counter < 200; counter++)
+            for (int counter = 0; counter < BADDIE_MAX_DATA; counter++)
             {
-                if (((Baddie_Data[counter].Image != 0 && Baddie_Data[counter].Image < GAME_STATE_MENU_MAIN) || Baddie_Data[counter].Image == 21) && Baddie_Data[counter].IsAlive)
+                if (((Baddie_Data[counter].Image != 0 && Baddie_Data[counter].Image < 20) || Baddie_Data[counter].Image == 21) && Baddie_Data[counter].IsAlive)
                 {
 
-                    Compare_Float = (Baddie_Data[counter].Coords - Check_pxpy).Length();
+                    Compare_Float = (Baddie_Data[counter].Coords - Check_Position).Length();
                     if (Compare_Float <= Check_RadiusOfContact)
                     {
                         Create_A_Particle_Baddie_Hit_Bullet(Baddie_Data[counter].Coords);
@@ -116,9 +115,9 @@ namespace Blaster
                 }
                 else
                 {
-                    if (Baddie_Data[counter].Image == GAME_STATE_MENU_MAIN)
+                    if (Baddie_Data[counter].Image == 20)
                     {
-                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 256) - Check_pxpy).Length();
+                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 256) - Check_Position).Length();
                         if (Compare_Float <= Check_RadiusOfContact)
                         {
                             Create_A_Particle_Baddie_Hit_Bullet(Baddie_Data[counter].Coords - new Vector2(-70, 236));
@@ -132,7 +131,7 @@ namespace Blaster
 
                     if (Baddie_Data[counter].Image == 23)
                     {
-                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 200) - Check_pxpy).Length();
+                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 200) - Check_Position).Length();
                         if (Compare_Float <= Check_RadiusOfContact)
                         {
                             Create_A_Particle_Baddie_Hit_Bullet(Baddie_Data[counter].Coords - new Vector2(0, 135));
@@ -146,7 +145,7 @@ namespace Blaster
 
                     if (Baddie_Data[counter].Image == 24)
                     {
-                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 0) - Check_pxpy).Length();
+                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 0) - Check_Position).Length();
                         if (Compare_Float <= Check_RadiusOfContact)
                         {
                             Create_A_Particle_Baddie_Hit_Bullet(Baddie_Data[counter].Coords - new Vector2(0, 0));
@@ -160,7 +159,7 @@ namespace Blaster
 
                     if (Baddie_Data[counter].Image == 25)
                     {
-                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 128) - Check_pxpy).Length();
+                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 128) - Check_Position).Length();
                         if (Compare_Float <= Check_RadiusOfContact)
                         {
                             Create_A_Particle_Baddie_Hit_Bullet(Baddie_Data[counter].Coords - new Vector2(0, 0));
@@ -173,7 +172,7 @@ namespace Blaster
 
                     if (Baddie_Data[counter].Image == 26)
                     {
-                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 128) - Check_pxpy).Length();
+                        Compare_Float = (Baddie_Data[counter].Coords - new Vector2(0, 128) - Check_Position).Length();
                         if (Compare_Float <= Check_RadiusOfContact)
                         {
                             Create_A_Particle_Baddie_Hit_Bullet(Baddie_Data[counter].Coords - new Vector2(0, 0));
@@ -190,10 +189,9 @@ namespace Blaster
             return -1;
         }
 
-        int Check_Player_Collision(Vector2 Check_pxpy, float Check_RadiusOfContact, float Damage_If_Hit)
+        int Check_Player_Collision(Vector2 Check_Position, float Check_RadiusOfContact, float Damage_If_Hit)
         {
             int Result = -1;
-            Vector2 Compare = new Vector2(0, 0);
             float Compare_Float = -1;
 
             if (Player_Death_Anim != -1) return -1;
@@ -201,7 +199,7 @@ namespace Blaster
             if (GameStarting_Countdown > 0) return -1;
 
 
-            Compare_Float = (new Vector2(Player_X, Player_Y) - Check_pxpy).Length();
+            Compare_Float = (new Vector2(Player_X, Player_Y) - Check_Position).Length();
             if (Compare_Float <= Check_RadiusOfContact)
             {
                 Result = 1;
@@ -237,7 +235,7 @@ namespace Blaster
             Vector2 Coords = new Vector2(0, 0);
             SpriteEffects FlipX = SpriteEffects.None;
             float RotationAngleDegrees = 0;
-            Color Temp_Color = Color.White;
+            Color Light_Color = Color.White;
 
             int Baddie_ScreenX = 0;
             int Baddie_ScreenY = 0;
@@ -246,7 +244,7 @@ namespace Blaster
            BlendState.AlphaBlend ,
            null, null, null, null);
 
-            for (int counter = 0; counter < 200; counter++)
+            for (int counter = 0; counter < BADDIE_MAX_DATA; counter++)
             {
                 Baddie_Image = Baddie_Data[counter].Image;
 
@@ -259,13 +257,13 @@ namespace Blaster
                     FlipX = SpriteEffects.None;
 
 
-                    Temp_Color = Get_NRG_ColorValue((int)(Coords.X / 64), (int)(Coords.Y / 64));
+                    Light_Color = Get_NRG_ColorValue((int)(Coords.X / C_MAP_BLOCK_SIZE), (int)(Coords.Y / C_MAP_BLOCK_SIZE));
 
                     // Setup Drawing
                     Baddie_ScreenX = (int)(Coords.X) - G_Map_Draw_Start_X;
                     Baddie_ScreenY = (int)(Coords.Y) - G_Map_Draw_Start_Y;
 
-                    Draw_A_Baddie_Setup(Baddie_Image, Baddie_ScreenX, Baddie_ScreenY, Temp_Color, FlipX, Baddie_Data[counter].Frame_Walk_Anim, MathHelper.ToRadians(RotationAngleDegrees));
+                    Draw_A_Baddie_Setup(Baddie_Image, Baddie_ScreenX, Baddie_ScreenY, Light_Color, FlipX, Baddie_Data[counter].Frame_Walk_Anim, MathHelper.ToRadians(RotationAngleDegrees));
 
                 }
             }
@@ -310,7 +308,7 @@ namespace Blaster
             if (Image == 7) health = 600;
             if (Image == 8) health = 350;
 
-            if (G_Game_Mode != 200) health = health + health * 2;
+            if (G_Game_Mode != GAME_MODE_GESTATION) health = health + health * 2;
             return health;
         }
 
@@ -337,8 +335,8 @@ namespace Blaster
                     DATA1 = (uint)(Raw_Data);
                     DATA2 = (uint)(Raw_Data >> 32);
                     // BACK to INT32s
-                    Coords.X = (float)(DATA2 & 0xffff);
-                    Coords.Y = (float)(DATA2 >> 16);
+                    Coords.X = DATA2 & 0xffff;
+                    Coords.Y = DATA2 >> 16;
 
                     Create_A_Baddie(counter, Image, Coords, Health);
                     Baddie_Data[counter].Face_Direction = (int)((DATA1 >> 8) & 0xF) - 1;
@@ -440,8 +438,8 @@ namespace Blaster
 
             int SourceRect_Width = 96;
             int SourceRect_Height = 96;
-            int SourceRect_X = ((int)Frame_Walk_Anim % GAME_STATE_PRESS_START) * SourceRect_Width;
-            int SourceRect_Y = ((int)Frame_Walk_Anim / GAME_STATE_PRESS_START) * SourceRect_Height;
+            int SourceRect_X = ((int)Frame_Walk_Anim % 10) * SourceRect_Width;
+            int SourceRect_Y = ((int)Frame_Walk_Anim / 10) * SourceRect_Height;
 
 
             if (Image == 1)
@@ -523,7 +521,7 @@ namespace Blaster
                 Sprite_Size = 1;
             }
 
-            if (Image == GAME_STATE_PRESS_START)
+            if (Image == 10)
             {
                 RotationAngleDegrees = RotationAngleDegrees + 0;
                 Sprite_Map = 5;
@@ -557,7 +555,7 @@ namespace Blaster
                 Sprite_Size = 1;
             }
 
-            if (Image == GAME_STATE_MENU_MAIN)
+            if (Image == 20)
             {
                 Sprite_Map = 5;
                 SourceRect_Width = 128;
@@ -604,7 +602,7 @@ namespace Blaster
                 }
                 else
                 {
-                    Game_State = 5;
+                    Game_State = GAME_STATE_SPLASH_SCREEN;
                     G_Storage_XBL_UserID = "Guest";
                     if (Guide.IsVisible == false) Guide.ShowSignIn(1, false);
                 }

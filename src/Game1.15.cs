@@ -394,14 +394,13 @@ namespace Blaster
 
 				// The passes repeat until a full pass makes no swap, which means the order is
 				// stable.
-				bool Bubble = true;
+				bool Swapped = true;
 				int temp = 0;
-				int R1 = 0;
 				float distanceR1 = 0;
 				float distanceR2 = 0;
-				while (Bubble)
+				while (Swapped)
 				{
-					Bubble = false;
+					Swapped = false;
 					// This compares each slot with the next one. The last index compared is 248
 					// against 249, so the loop stays inside the 250-slot array.
 					for (int i = 0; i < 249; i++)
@@ -415,7 +414,7 @@ namespace Blaster
 							// become 20, 5, so the farthest item is drawn first.
 							if (distanceR1 < distanceR2)
 							{
-								Bubble = true;
+								Swapped = true;
 								// Distance and REF are swapped together so each reference stays
 								// paired with its own distance.
 								BubbleData[i].Distance = distanceR2;
