@@ -119,7 +119,7 @@ namespace Blaster
 
             spriteBatch.Begin();
             Color RadarOpacity = Color.Gray;
-            if (G_Radar_SpingCountdown == 0) RadarOpacity = Color.White;
+            if (G_Radar_PingCountdown == 0) RadarOpacity = Color.White;
 
             spriteBatch.Draw(Textures[100], new Rectangle(hud_Start_X, hud_Start_Y, 256, 128), new Rectangle(764, 901, 260, 129), RadarOpacity);
 
@@ -229,13 +229,13 @@ namespace Blaster
             {
                 float Size_Boost = 0;
                 // Below 30*60 counter units, the red countdown text is drawn 0.25 larger.
-                if (G_GestionMode_Countdown < 30 * 60) Size_Boost = 0.25f;
-                Print_Text(560, 80, Covert_To_Counter(G_GestionMode_Countdown), Color.Red, 0.5f + Size_Boost, 1);
-                Print_Text(520, 80, Covert_To_Counter(G_GestionMode_Countup), Color.PowderBlue, 0.5f, 1);
+                if (G_GestationMode_Countdown < 30 * 60) Size_Boost = 0.25f;
+                Print_Text(560, 80, Convert_To_Counter(G_GestationMode_Countdown), Color.Red, 0.5f + Size_Boost, 1);
+                Print_Text(520, 80, Convert_To_Counter(G_GestationMode_Countup), Color.PowderBlue, 0.5f, 1);
             }
         }
 
-        private string Covert_To_Counter(int counter)
+        private string Convert_To_Counter(int counter)
         {
             string text = "";
             string hour = "0";
@@ -382,7 +382,7 @@ namespace Blaster
                         Gamepad_Direction = 0;
                         Gamepad_Action = 1;
                     }
-                    this.Rumble_Player_Dieing(Gamepad_Direction, Gamepad_Action);
+                    this.Rumble_Player_Dying(Gamepad_Direction, Gamepad_Action);
                 }
 
                 // After frame 30 the animation holds at frame 5, and the state switches to

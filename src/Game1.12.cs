@@ -96,12 +96,12 @@ namespace Blaster
 
         private void Update_Baddies()
         {
-            // The countdown runs down once per frame and restarts at G_Radar_SpingCountdown_MAX
+            // The countdown runs down once per frame and restarts at G_Radar_PingCountdown_MAX
             // after passing below zero.
-            G_Radar_SpingCountdown--;
-            if (G_Radar_SpingCountdown < 0)
+            G_Radar_PingCountdown--;
+            if (G_Radar_PingCountdown < 0)
             {
-                G_Radar_SpingCountdown = G_Radar_SpingCountdown_MAX;
+                G_Radar_PingCountdown = G_Radar_PingCountdown_MAX;
             }
 
             // This compares the count from the last frame with the one before it, so the HUD
@@ -203,7 +203,7 @@ namespace Blaster
         /// Returns the nearest other alien of Image 1 within 48 units, or -1. Dead aliens of that
         /// type are included. Because of the &lt;= test, a tie goes to the higher index.
         /// </summary>
-        private int Get_Distance_ToClosest_Alien_1(int REF_ID)
+        private int Get_ID_ToClosest_Alien_1(int REF_ID)
         {
             int IDClosest = -1;
             float ClosestLength = 48;
@@ -264,13 +264,13 @@ namespace Blaster
             if (!(tmpBaddiePlayer_Dist.Length() < 576))
             {
                 int tmpClosestSoldierID;
-                tmpClosestSoldierID = Get_Distance_ToClosest_Soldier_1(counter, 256);
+                tmpClosestSoldierID = Get_ID_ToClosest_Soldier_1(counter, 256);
                 if (tmpClosestSoldierID != -1)
                 {
                     // Found a Solider
                 }
                 int tmpBaddieID;
-                tmpBaddieID = Get_Distance_ToClosest_Enemy_1(counter, 256);
+                tmpBaddieID = Get_ID_ToClosest_Enemy_1(counter, 256);
                 if (tmpBaddieID != -1)
                 {
                     // Hey, we found a live alien
@@ -487,7 +487,7 @@ namespace Blaster
                     }
 
                     int tmpBaddieID;
-                    tmpBaddieID = Get_Distance_ToClosest_Enemy_1(counter, 64);
+                    tmpBaddieID = Get_ID_ToClosest_Enemy_1(counter, 64);
                     if (tmpBaddieID != -1)
                     {
                         // Hey, we found a live alien
@@ -626,10 +626,10 @@ namespace Blaster
                     if (Baddie_Type == 7) GameAudio.Play(Audio.BADDIE_DEATH_7);
                     if (Baddie_Type == 8) GameAudio.Play(Audio.BADDIE_DEATH_8);
 
-                    // In GAME_MODE_GESTATION, each kill adds 180 to G_GestionMode_Countdown.
+                    // In GAME_MODE_GESTATION, each kill adds 180 to G_GestationMode_Countdown.
                     if (G_Game_Mode == GAME_MODE_GESTATION)
                     {
-                        G_GestionMode_Countdown = G_GestionMode_Countdown + 180;
+                        G_GestationMode_Countdown = G_GestationMode_Countdown + 180;
                     }
                 }
 
@@ -673,13 +673,13 @@ namespace Blaster
             if (!(tmpBaddiePlayer_Dist.Length() < 576))
             {
                 int tmpClosestSoldierID;
-                tmpClosestSoldierID = Get_Distance_ToClosest_Soldier_1(counter, 256);
+                tmpClosestSoldierID = Get_ID_ToClosest_Soldier_1(counter, 256);
                 if (tmpClosestSoldierID != -1)
                 {
                     // Found a Solider
                 }
                 int tmpBaddieID;
-                tmpBaddieID = Get_Distance_ToClosest_Enemy_1(counter, 256);
+                tmpBaddieID = Get_ID_ToClosest_Enemy_1(counter, 256);
                 if (tmpBaddieID != -1)
                 {
                     // Hey, we found a live alien
@@ -833,7 +833,7 @@ namespace Blaster
             if (tmpBaddiePlayer_Dist.Length() < 576)
             {
                 int tmpClosestSoldierID;
-                tmpClosestSoldierID = Get_Distance_ToClosest_Soldier_1(counter, 256);
+                tmpClosestSoldierID = Get_ID_ToClosest_Soldier_1(counter, 256);
                 if (tmpClosestSoldierID != -1)
                 {
                     // Found a Solider
@@ -841,7 +841,7 @@ namespace Blaster
 
                 }
                 int tmpBaddieID;
-                tmpBaddieID = Get_Distance_ToClosest_Enemy_1(counter, 256);
+                tmpBaddieID = Get_ID_ToClosest_Enemy_1(counter, 256);
                 if (tmpBaddieID != -1)
                 {
                     // Hey, we found a live alien

@@ -66,7 +66,7 @@ namespace Blaster
             if (Chase_Human_Force.Length() < 24*24)
             {
                 // Find Avoid Soldier Force
-                temp_REF_ID = Get_Distance_ToClosest_Soldier_1(counter, 256f);
+                temp_REF_ID = Get_ID_ToClosest_Soldier_1(counter, 256f);
                 // A result of -1 means no soldier was within 256 units. The force then stays zero
                 // and is skipped when the forces are summed.
                 if (temp_REF_ID != -1)
@@ -77,7 +77,7 @@ namespace Blaster
                 }
 
                 // Find Avoid Enemy Force
-                temp_REF_ID = Get_Distance_ToClosest_Enemy_1(counter, 256f);
+                temp_REF_ID = Get_ID_ToClosest_Enemy_1(counter, 256f);
                 // The enemy search accepts any live slot with a non-zero image, so it may return
                 // another alien, a soldier or a civilian.
                 if (temp_REF_ID != -1)
@@ -267,14 +267,14 @@ namespace Blaster
             if (Chase_Human_Force.Length() < 24 * 24)
             {
                 // Find Avoid Soldier Force
-                temp_REF_ID = Get_Distance_ToClosest_Soldier_1(counter, 256f);
+                temp_REF_ID = Get_ID_ToClosest_Soldier_1(counter, 256f);
                 if (temp_REF_ID != -1)
                 {
                     Avoid_Soldier_Force = Baddie_Data[temp_REF_ID].Coords - Baddie_Data[counter].Coords;
                 }
 
                 // Find Avoid Enemy Force
-                temp_REF_ID = Get_Distance_ToClosest_Enemy_1(counter, 256f);
+                temp_REF_ID = Get_ID_ToClosest_Enemy_1(counter, 256f);
                 if (temp_REF_ID != -1)
                 {
                     Avoid_Enemy_Force = Baddie_Data[temp_REF_ID].Coords - Baddie_Data[counter].Coords;
@@ -434,14 +434,14 @@ namespace Blaster
             if (Chase_Human_Force.Length() < 24 * 24)
             {
                 // Find Avoid Soldier Force
-                temp_REF_ID = Get_Distance_ToClosest_Soldier_1(counter, 256f);
+                temp_REF_ID = Get_ID_ToClosest_Soldier_1(counter, 256f);
                 if (temp_REF_ID != -1)
                 {
                     Avoid_Soldier_Force = Baddie_Data[temp_REF_ID].Coords - Baddie_Data[counter].Coords;
                 }
 
                 // Find Avoid Enemy Force
-                temp_REF_ID = Get_Distance_ToClosest_Enemy_1(counter, 256f);
+                temp_REF_ID = Get_ID_ToClosest_Enemy_1(counter, 256f);
                 if (temp_REF_ID != -1)
                 {
                     Avoid_Enemy_Force = Baddie_Data[temp_REF_ID].Coords - Baddie_Data[counter].Coords;
@@ -591,8 +591,8 @@ namespace Blaster
             return Total_Force;
         }
 
-        // Get Distance to Closest Soldier
-        private int Get_Distance_ToClosest_Soldier_1(int REF_ID, float Closest_Distance)
+        // Get ID of Closest Soldier
+        private int Get_ID_ToClosest_Soldier_1(int REF_ID, float Closest_Distance)
         {
             // -1 is returned when no soldier lies within the start distance.
             int Target_REF_ID = -1;
@@ -625,8 +625,8 @@ namespace Blaster
             return Target_REF_ID;
         }
 
-        // Get Distance to Closest Enemy
-        private int Get_Distance_ToClosest_Enemy_1(int REF_ID, float Closest_Distance)
+        // Get ID of Closest Enemy
+        private int Get_ID_ToClosest_Enemy_1(int REF_ID, float Closest_Distance)
         {
             int Target_REF_ID = -1;
 
@@ -772,7 +772,7 @@ namespace Blaster
         // --------------------------------------------------------
 
         // ------------
-        private int Get_Distance_ToClosest_Human_ANY(int REF_ID)
+        private int Get_ID_ToClosest_Human_ANY(int REF_ID)
         {
             // Finds the nearest soldier or civilian within 48 units of slot REF_ID. Other kinds
             // are ignored.
@@ -808,7 +808,7 @@ namespace Blaster
         // ---
 
         // GET CLOSEST SOLDIER HUMAN
-        private int Get_Distance_ToClosest_Soldier_1(int REF_ID)
+        private int Get_ID_ToClosest_Soldier_1(int REF_ID)
         {
             int Target_REF_ID = -1;
 
@@ -836,7 +836,7 @@ namespace Blaster
 
         // ---
         // GET CLOSEST Escape POD
-        private int Get_Distance_ToClosest_Escape_Pod_1(int REF_ID)
+        private int Get_ID_ToClosest_Escape_Pod_1(int REF_ID)
         {
             int Target_REF_ID = -1;
 
@@ -897,7 +897,7 @@ namespace Blaster
 
                 // A human within 48 units adds a strong push away from it (weight 5 on the raw
                 // offset) and starts movement at 2 units per frame.
-                Target_REF_ID = Get_Distance_ToClosest_Human_ANY(counter);
+                Target_REF_ID = Get_ID_ToClosest_Human_ANY(counter);
                 if (Target_REF_ID != -1)
                 {
                     ally_ToMouse = ally_ToMouse - ((Baddie_Data[counter].Coords - Baddie_Data[Target_REF_ID].Coords) * 5f);
@@ -1050,7 +1050,7 @@ namespace Blaster
                         ally_ToMouse = ally_ToMouse * -1f;
                     }
 
-                    Target_REF_ID = Get_Distance_ToClosest_Human_ANY(counter);
+                    Target_REF_ID = Get_ID_ToClosest_Human_ANY(counter);
                     if (Target_REF_ID != -1)
                     {
                         // Pushes away from any human within 48 units with weight 5 and starts
@@ -1059,7 +1059,7 @@ namespace Blaster
                         if (Movement_Speed == 0f) Movement_Speed = 2f;
                     }
 
-                    Target_REF_ID_2 = Get_Distance_ToClosest_Escape_Pod_1(counter);
+                    Target_REF_ID_2 = Get_ID_ToClosest_Escape_Pod_1(counter);
                     if (Target_REF_ID_2 != -1)
                     {
                         // Adds the raw pod-to-civilian offset times 25, which points away from the

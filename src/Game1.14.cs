@@ -49,7 +49,7 @@ namespace Blaster
             {
                 New_Rotation_Angle += (1 + AI_Mode * AI_Mode);
 
-                int Human_REF_ID = Get_Distance_ToClosest_Human_ANY(counter);
+                int Human_REF_ID = Get_ID_ToClosest_Human_ANY(counter);
                 if (Human_REF_ID != -1)
                 {
                     float Human_Distance = (Baddie_Data[counter].Coords - Baddie_Data[Human_REF_ID].Coords).Length();

@@ -86,7 +86,7 @@ namespace Blaster
 		    //copy of the enumerations to use here locally
 		    public const int PLAYER_FOOTSTEPS = 10;
 		    public const int PLAYER_DEATH = 20;
-		    public const int PLAYER_JEPPACK = 30;
+		    public const int PLAYER_JETPACK = 30;
 		    public const int PLAYER_HEARTBEAT = 40;
 		    // DEBUG sounds
 		    public const int BEEP_2 = 50;
@@ -138,8 +138,8 @@ namespace Blaster
 		    public const int DOOR_OPEN = 10000;
 		    public const int DOOR_CLOSE = 10010;
 		   
-		    Cue GameMusic_CueID;
-		    Cue G_Audio_Jetpack_CueID;
+		    Cue GameMusic_Cue;
+		    Cue G_Audio_Jetpack_Cue;
 		
 			AudioEngine Audio_Engine;
 			SoundBank Audio_SoundBank;
@@ -161,12 +161,12 @@ namespace Blaster
 				Audio_SoundBank = new SoundBank(Audio_Engine, "Content\\Audio\\Sound Bank.xsb");
 				Audio_WaveBank = new WaveBank(Audio_Engine, "Content\\Audio\\Wave Bank.xwb");
 				// The game always starts on track 1. Music_SetTrack is what changes it afterwards.
-				GameMusic_CueID = Audio_SoundBank.GetCue("Alien_Overkill_Track_1");
-				GameMusic_CueID.Play();
+				GameMusic_Cue = Audio_SoundBank.GetCue("Alien_Overkill_Track_1");
+				GameMusic_Cue.Play();
 		        // When music is switched off, the cue is played and then paused at once rather
 		        // than never started. This leaves a live cue that Music_PlayPause can later
 		        // Resume.
-		        if (GameMusicOnOff == 0)GameMusic_CueID.Pause(); 
+		        if (GameMusicOnOff == 0)GameMusic_Cue.Pause(); 
 		
 		        // This runs one Update straight away so the jetpack state and the engine are
 		        // ticked before the first frame.
@@ -260,23 +260,23 @@ namespace Blaster
 
 		        // The old cue is stopped before the reference is replaced. Otherwise it would keep
 		        // playing with nothing left holding it.
-		        if (GameMusic_CueID != null)GameMusic_CueID.Stop(AudioStopOptions.Immediate);
+		        if (GameMusic_Cue != null)GameMusic_Cue.Stop(AudioStopOptions.Immediate);
 		
 		
-		        if (MusicTrack == 1) GameMusic_CueID = Audio_SoundBank.GetCue("Alien_Overkill_Track_1");
+		        if (MusicTrack == 1) GameMusic_Cue = Audio_SoundBank.GetCue("Alien_Overkill_Track_1");
 		        // Tracks 2, 3 and 4 all fetch the same cue name, so selecting any of them gives
 		        // the same music.
-		        if (MusicTrack == 2) GameMusic_CueID = Audio_SoundBank.GetCue("music_1");
-		        if (MusicTrack == 3) GameMusic_CueID = Audio_SoundBank.GetCue("music_1");
-		        if (MusicTrack == 4) GameMusic_CueID = Audio_SoundBank.GetCue("music_1");
+		        if (MusicTrack == 2) GameMusic_Cue = Audio_SoundBank.GetCue("music_1");
+		        if (MusicTrack == 3) GameMusic_Cue = Audio_SoundBank.GetCue("music_1");
+		        if (MusicTrack == 4) GameMusic_Cue = Audio_SoundBank.GetCue("music_1");
 		
 
 		        // The new cue is always started, even when music is off, so that a later Resume
 		        // has a cue to act on.
-		        GameMusic_CueID.Play();
+		        GameMusic_Cue.Play();
 		
 		        // switch on/off check - the track is paused straight away when music is switched off
-		        if (GameMusicOnOff == 0)GameMusic_CueID.Pause(); 
+		        if (GameMusicOnOff == 0)GameMusic_Cue.Pause(); 
 		
 		    } // end Music_SetTrack
 
@@ -284,8 +284,8 @@ namespace Blaster
 		    public void Music_PlayPause()
 		    {
 		        // Any value other than 0 or 1 leaves the cue untouched.
-		        if (GameMusicOnOff == 0) GameMusic_CueID.Pause();
-		        if (GameMusicOnOff == 1) GameMusic_CueID.Resume();
+		        if (GameMusicOnOff == 0) GameMusic_Cue.Pause();
+		        if (GameMusicOnOff == 1) GameMusic_Cue.Resume();
 		    }
 		
 		
@@ -483,7 +483,7 @@ namespace Blaster
 		    public const int PARTICLE_BULLET_2 = 61;
 		    public const int PARTICLE_BULLET_BADDIE_1 = 70;
 		    public const int PARTICLE_BADDIE_HIT_1 = 80;
-		    public const int PARTICLE_CRCULAR_SAW_1 = 90;
+		    public const int PARTICLE_CIRCULAR_SAW_1 = 90;
 		    public const int PARTICLE_FLAMETHROWER_FIRE_1 = 95;
 		    public const int PARTICLE_FIRE_1 = 100;
 		    public const int PARTICLE_FIRE_2 = 110;

@@ -508,7 +508,7 @@ namespace Blaster
             Particle_Data[DParticle_Num].AlphaValue = 1f;
         }
 
-        private void Create_A_Particle_FlamerThrower_1(Vector2 Coords, Vector2 Flame_Direction)
+        private void Create_A_Particle_FlameThrower_1(Vector2 Coords, Vector2 Flame_Direction)
         {
 
             System.Random DRandom = new System.Random();

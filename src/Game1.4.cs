@@ -106,10 +106,10 @@ namespace Blaster
 
 		// Radar System
 		int G_Radar_MAX_Amounts = 100 ;
-		float G_Radar_Faid_Speed = 0.0051f;
+		float G_Radar_Fade_Speed = 0.0051f;
 		float G_Radar_ScaleDown = 0.2f;
-		int G_Radar_SpingCountdown = 0;
-		int G_Radar_SpingCountdown_MAX = 120;
+		int G_Radar_PingCountdown = 0;
+		int G_Radar_PingCountdown_MAX = 120;
 
 		// Time and Random Seeds
 		GameTime G_gameTime = new GameTime();
@@ -151,8 +151,8 @@ namespace Blaster
 		int Game_State = 5;
 		int Game_State_Previous = 5;
 		int GameStarting_Countdown = 0;
-		int G_GestionMode_Countdown = 0;
-		int G_GestionMode_Countup = 0;
+		int G_GestationMode_Countdown = 0;
+		int G_GestationMode_Countup = 0;
 
 		int G_Map_Draw_Start_X = 0;
 		int G_Map_Draw_Start_Y = 0;
@@ -203,7 +203,7 @@ namespace Blaster
 
 		int G_Intro_Counter = 0;
 		int G_GameCheat_Counter = 0 ;
-		int G_Endoflevl_Bonus_Flag = 0;
+		int G_EndOfLevel_Bonus_Flag = 0;
 		int Editor_Wait_Countdown = 0;
 		int G_Invert_Y_Axis = 1;
 		float G_Rumble_PowerOnOff = 1f;

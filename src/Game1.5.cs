@@ -245,9 +245,9 @@ namespace Blaster
 
             Vector2 S = GetBlock_SxSy(0, 0);
             // The player starts at the horizontal centre of the start block and on its top edge,
-            // in world units of LevelSize per block.
-            Player_X = ((int)(S.X) * LevelSize) + (LevelSize / 2);
-            Player_Y = ((int)(S.Y) * LevelSize);
+            // C_MAP_BLOCK_SIZE world units to a block.
+            Player_X = ((int)(S.X) * C_MAP_BLOCK_SIZE) + (C_MAP_BLOCK_SIZE / 2);
+            Player_Y = ((int)(S.Y) * C_MAP_BLOCK_SIZE);
 
 
             Player_Respawn_X = Player_X;
@@ -267,8 +267,8 @@ namespace Blaster
             Particles_Clear_All();
 
             Vector2 S = GetBlock_SxSy(0, 0);
-            Player_X = ((int)(S.X) * LevelSize) + (LevelSize / 2);
-            Player_Y = ((int)(S.Y) * LevelSize);
+            Player_X = ((int)(S.X) * C_MAP_BLOCK_SIZE) + (C_MAP_BLOCK_SIZE / 2);
+            Player_Y = ((int)(S.Y) * C_MAP_BLOCK_SIZE);
 
             Player_Respawn_X = Player_X;
             Player_Respawn_Y = Player_Y;            
@@ -313,9 +313,9 @@ namespace Blaster
 
             if (G_Game_Mode == GAME_MODE_GESTATION)
             {
-                G_GestionMode_Countup = 0;
+                G_GestationMode_Countup = 0;
                 // Survival time limit is 60 x 60 updates, one minute at 60 updates per second.
-                G_GestionMode_Countdown = 60 * 60;
+                G_GestationMode_Countdown = 60 * 60;
                 // Survival mode skips the save and the intro screen and goes straight into play.
                 Game_State = GAME_STATE_GAME_RUNNING;
             }
@@ -395,16 +395,16 @@ namespace Blaster
 
             if(G_Game_Mode==GAME_MODE_GESTATION)
             {
-                G_GestionMode_Countup++;
-                G_GestionMode_Countdown--;
+                G_GestationMode_Countup++;
+                G_GestationMode_Countdown--;
                 // Survival mode ends in game over when the countdown runs out, not through the
                 // end-of-level sequence; that sequence is only started for the other modes.
-                if (G_GestionMode_Countdown <= 0) Game_State = GAME_STATE_GAME_OVER;
+                if (G_GestationMode_Countdown <= 0) Game_State = GAME_STATE_GAME_OVER;
                 if (G_Baddies_Count < 10)
                 {
                     // Season counts whole minutes of survival at 60 updates per minute-second:
                     // Countup 7200 gives Season 2.
-                    int Season = G_GestionMode_Countup / (60 * 60);
+                    int Season = G_GestationMode_Countup / (60 * 60);
                     // Spawn chance per frame is SpawnRate out of 1000; it grows by 24 each season,
                     // so season 0 is 2% and season 2 is 6.8%.
                     int SpawnRate = (20 + Season * 8 * 3);
@@ -424,20 +424,20 @@ namespace Blaster
                         // D is a random offset of up to three blocks on each axis. If both random
                         // parts come out zero, D has no direction to push along, and the spawn is
                         // skipped below.
-                        Vector2 D = new Vector2(G_Random.Next(-LevelSize, LevelSize) * 3, G_Random.Next(-LevelSize, LevelSize) * 3);
+                        Vector2 D = new Vector2(G_Random.Next(-C_MAP_BLOCK_SIZE, C_MAP_BLOCK_SIZE) * 3, G_Random.Next(-C_MAP_BLOCK_SIZE, C_MAP_BLOCK_SIZE) * 3);
 
                         // F pushes the spawn a further three blocks out along the same direction,
                         // so enemies appear at least that far from the player and not on top of
                         // them.
-                        Vector2 F = Vector2.Normalize(D) * LevelSize * 3;
+                        Vector2 F = Vector2.Normalize(D) * C_MAP_BLOCK_SIZE * 3;
                         V = V + D;
                         V = V + F;
 
                         // W keeps spawns six blocks inside the map bounds; map bounds are in block
                         // units, so they are scaled by T, the block size, before comparing with
                         // world positions.
-                        float W = LevelSize * 6.0f;
-                        float T = LevelSize;
+                        float W = C_MAP_BLOCK_SIZE * 6.0f;
+                        float T = C_MAP_BLOCK_SIZE;
 
                         if (V.X < Map_Area_Mins.X * T + W) V.X = Map_Area_Mins.X * T + W;
                         if (V.Y < Map_Area_Mins.Y * T + W) V.Y = Map_Area_Mins.Y * T + W;

@@ -181,7 +181,7 @@ namespace Blaster
             // The gained score is added before being cleared, so nothing is counted twice.
             Player_Score += Player_Score_Gained;
             Player_Score_Gained = 0;
-            G_Endoflevl_Bonus_Flag = 0;
+            G_EndOfLevel_Bonus_Flag = 0;
             Game_State = GAME_STATE_GAME_ENDOFLEVEL_BONUS; }
         }
 
@@ -192,18 +192,18 @@ namespace Blaster
             Gamepad_Previous = Gamepad_Current;
             Gamepad_Current = GamePad.GetState(Player_Controller_Index);
             //Pressed END OF LEVEL TO COUNT UP SCORE TO CRYSTALS AND DNA AWARDED... then credit lives gained, not score gained now..
-            if (G_Endoflevl_Bonus_Flag == 0) 
+            if (G_EndOfLevel_Bonus_Flag == 0) 
             {
                 Player_Score = 0;
                 Player_Score_Gained = 0;
-                G_Endoflevl_Bonus_Flag = 2;
+                G_EndOfLevel_Bonus_Flag = 2;
                 // Integer division: leftover crystals or DNA below a full divisor give nothing.
                 // Example: 9 DNA gives 9/4=2 lives.
                 Player_Lives += (G_Total_Pickups_Crystals / 20);
                 Player_Lives += (G_Total_Pickups_DNA / 4);
 
             }
-                if (G_Endoflevl_Bonus_Flag == 1)
+                if (G_EndOfLevel_Bonus_Flag == 1)
             {
                 if (G_Frame_Counter % 30 == 0)
                 {
@@ -216,7 +216,7 @@ namespace Blaster
                     if (G_Total_Pickups_Crystals >= G_Total_Pickups_Crystals_StartAmount) 
                     {
                         Player_Score_Gained = 0;
-                        G_Endoflevl_Bonus_Flag = 2;
+                        G_EndOfLevel_Bonus_Flag = 2;
 
                     }
                 }
@@ -233,7 +233,7 @@ namespace Blaster
                 G_GraphicsSet_InUse = 0;
                 // Levels above 5 use the second graphics set.
                 if (G_GameLevel > 5) G_GraphicsSet_InUse = 1;
-                G_Endoflevl_Bonus_Flag = 0;
+                G_EndOfLevel_Bonus_Flag = 0;
                 Game_State = GAME_STATE_GAME_INIT;
                 // Going past the last level wraps back to level 1 and shows the completion screen
                 // instead of loading a level.
@@ -661,7 +661,7 @@ namespace Blaster
             }
         }
 
-        private void Rumble_Player_Dieing(float Low, float High)
+        private void Rumble_Player_Dying(float Low, float High)
         {
             G_Rumble_FrameCountDown = 5;
             G_Rumble_Low_Freq_Value = Low;

@@ -55,8 +55,8 @@ namespace Blaster
 			float zoom_movement_addon = (float)Math.Sin(MathHelper.ToRadians(Player_Weapon_Aiming * 90));
 			// Aiming narrows the field of view by up to 15 degrees. Aiming 1 gives sin(90) = 1 and
 			// the full zoom.
-			Matrix ViewMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60 - zoom_movement_addon * 15), GraphicsDevice.Viewport.AspectRatio, .1F, 100.0F);
-			G_Projection = ViewMatrix;
+			Matrix projection_matrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60 - zoom_movement_addon * 15), GraphicsDevice.Viewport.AspectRatio, .1F, 100.0F);
+			G_Projection = projection_matrix;
 
 			//---
 			G_Camera_Direction.X = (float)Math.Sin(Player_Facing_Angle);
@@ -88,14 +88,14 @@ namespace Blaster
 				}
 			}
 			//---
-			Matrix world_translation = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Direction, new Vector3(0, 1, 0));
+			Matrix view_matrix = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Direction, new Vector3(0, 1, 0));
 			Matrix world_rotation = Matrix.CreateFromYawPitchRoll(-Player_Facing_Angle , Player_UpDown_Angle, rifle_bobbing_counter * 0.007F);
 
 			//--- with some sick playing around, you can create an first person shooter ..
-			world_translation = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Pos + world_rotation.Forward, world_rotation.Up);
+			view_matrix = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Pos + world_rotation.Forward, world_rotation.Up);
 
 			//---
-			G_View = world_translation;
+			G_View = view_matrix;
 			//-----------------------------------
 			int range = G_View_Range_MAX;
 			//------------------------------
@@ -145,12 +145,12 @@ namespace Blaster
 							//---
 							if(G_Game_Mode != GAME_MODE_GESTATION && blck_floor1 != 9 && (blck_level1_0 >= 16 || blck_floor1 != 0))
 							{
-								Draw_Ceiling(world_translation, ViewMatrix, cam_to_ceil + new Vector3(0, 10, 0), 206);
+								Draw_Ceiling(view_matrix, projection_matrix, cam_to_ceil + new Vector3(0, 10, 0), 206);
 							}
 							//---
 							if(blck_floor1 != 0)
 							{
-								Draw_Floor1(world_translation, ViewMatrix, cam_to_ceil + new Vector3(0, -10, 0), blck_floor1);
+								Draw_Floor1(view_matrix, projection_matrix, cam_to_ceil + new Vector3(0, -10, 0), blck_floor1);
 							}
 							//-----------------
 							if(blck_level1_0 != 0)
@@ -162,17 +162,17 @@ namespace Blaster
 									{
 										//---
 										temp_int = 221 + ((blck_level1_0-22)/4);
-										Draw_Model(91, world_translation, ViewMatrix, cam_to_ceil, temp_int, (blck_level1_0-22)%4);
+										Draw_Model(91, view_matrix, projection_matrix, cam_to_ceil, temp_int, (blck_level1_0-22)%4);
 										//---
-										Draw_Model(93, world_translation, ViewMatrix, cam_to_ceil, 240, (blck_level1_0-22)%4);
+										Draw_Model(93, view_matrix, projection_matrix, cam_to_ceil, 240, (blck_level1_0-22)%4);
 									}
 									//---
 									if(blck_level1_0 >= 46 && blck_level1_0 <= 51)
 									{
-										Draw_Model(3, world_translation, ViewMatrix, cam_to_ceil, 221+blck_level1_0-46, false);
-										Draw_Model(3, world_translation, ViewMatrix, cam_to_ceil+new Vector3(0, 10, 0), 221+blck_level1_0-46, false);
+										Draw_Model(3, view_matrix, projection_matrix, cam_to_ceil, 221+blck_level1_0-46, false);
+										Draw_Model(3, view_matrix, projection_matrix, cam_to_ceil+new Vector3(0, 10, 0), 221+blck_level1_0-46, false);
 										//---
-										Draw_Model(90, world_translation, ViewMatrix, cam_to_ceil+new Vector3(0, 10, 0), 221, false);
+										Draw_Model(90, view_matrix, projection_matrix, cam_to_ceil+new Vector3(0, 10, 0), 221, false);
 									}
 									//WALLS
 									if(blck_level1_0 <= 20)
@@ -182,33 +182,33 @@ namespace Blaster
 										if(blck_level1_0 == 7  && ((G_Frame_Counter / 10) % 4) == 0) blck_level1_0 = 22;
 										//---
 										temp_int = 220 + blck_level1_0;
-										Draw_Model(3, world_translation, ViewMatrix, cam_to_ceil, temp_int, false);
+										Draw_Model(3, view_matrix, projection_matrix, cam_to_ceil, temp_int, false);
 									}
 									//---
 									if(blck_level1_0 >= 112 && blck_level1_0 <= 115)
 									{
 										temp_int = 312;
-										Draw_Model(blck_level1_0, world_translation, ViewMatrix, cam_to_ceil, temp_int, false);
+										Draw_Model(blck_level1_0, view_matrix, projection_matrix, cam_to_ceil, temp_int, false);
 									}
 									//---
 									if(blck_level1_0 == 116)
 									{
-										Draw_Model(blck_level1_0, world_translation, ViewMatrix, cam_to_ceil, 316, false);
+										Draw_Model(blck_level1_0, view_matrix, projection_matrix, cam_to_ceil, 316, false);
 									}
 									//---
 									if(blck_level1_0 == 117)
 									{
-										Draw_Model(blck_level1_0, world_translation, ViewMatrix, cam_to_ceil, 317, false);
+										Draw_Model(blck_level1_0, view_matrix, projection_matrix, cam_to_ceil, 317, false);
 									}
 									//---
 									if(blck_level1_0 == 118)
 									{
-										Draw_Model(blck_level1_0, world_translation, ViewMatrix, cam_to_ceil, 318, false);
+										Draw_Model(blck_level1_0, view_matrix, projection_matrix, cam_to_ceil, 318, false);
 									}
 									//---
 									if(blck_level1_0 >= 119 && blck_level1_0 <= 122)
 									{
-										Draw_Model(119, world_translation, ViewMatrix, cam_to_ceil, 319, blck_level1_0 - 119);
+										Draw_Model(119, view_matrix, projection_matrix, cam_to_ceil, 319, blck_level1_0 - 119);
 										//---
 										blck_sw = GetBlock_Sw(x_pos_block * C_MAP_BLOCK_SIZE, y_pos_block * C_MAP_BLOCK_SIZE);
 										temp_int = 132;
@@ -218,69 +218,69 @@ namespace Blaster
 										if(blck_sw == 1)
 										{
 											if(temp_int2 == 0) temp_int = 135;
-											Draw_Model(20, world_translation, ViewMatrix, cam_to_ceil, temp_int, blck_level1_0 - 119);
+											Draw_Model(20, view_matrix, projection_matrix, cam_to_ceil, temp_int, blck_level1_0 - 119);
 										}
 										//---
 										if(blck_sw == 2)
 										{
 											temp_int = 134;
 											if(temp_int2 == 0) temp_int = 135;
-											Draw_Model(21, world_translation, ViewMatrix, cam_to_ceil, temp_int, blck_level1_0 - 119);
+											Draw_Model(21, view_matrix, projection_matrix, cam_to_ceil, temp_int, blck_level1_0 - 119);
 										}
 									}
 									//-----------
 									if(blck_level1_0 >= 123 && blck_level1_0 <= 126)
 									{
 										//--- diode lights ---
-										Draw_Model(123, world_translation, ViewMatrix, cam_to_ceil, 323, blck_level1_0 - 123);
+										Draw_Model(123, view_matrix, projection_matrix, cam_to_ceil, 323, blck_level1_0 - 123);
 									}
 									//-----------
 									if(blck_level1_0 >= 127 && blck_level1_0 <= 130)
 									{
 										//--- smoke fans ---
-										Draw_Model(127, world_translation, ViewMatrix, cam_to_ceil, 327, blck_level1_0 - 127);
+										Draw_Model(127, view_matrix, projection_matrix, cam_to_ceil, 327, blck_level1_0 - 127);
 									}
 									//----
 									if(blck_level1_0 >= 132 && blck_level1_0 <= 135)
 									{
 										//--- CORPSE SEAT 1 ---
-										Draw_Model(132, world_translation, ViewMatrix, cam_to_ceil, 332, blck_level1_0 - 132);
+										Draw_Model(132, view_matrix, projection_matrix, cam_to_ceil, 332, blck_level1_0 - 132);
 									}	
 									//---
 									if(blck_level1_0 >= 136 && blck_level1_0 <= 139)
 									{
 										//--- CORPSE SEAT 2 ---
-										Draw_Model(136, world_translation, ViewMatrix, cam_to_ceil, 336, blck_level1_0 - 136);
+										Draw_Model(136, view_matrix, projection_matrix, cam_to_ceil, 336, blck_level1_0 - 136);
 									}	
 									//---
 									if(blck_level1_0 >= 140 && blck_level1_0 <= 143)
 									{
 										//--- CORPSE STAND 1 ---
-										Draw_Model(140, world_translation, ViewMatrix, cam_to_ceil, 340, blck_level1_0 - 140);
+										Draw_Model(140, view_matrix, projection_matrix, cam_to_ceil, 340, blck_level1_0 - 140);
 									}	
 									//---
 									if(blck_level1_0 >= 144 && blck_level1_0 <= 147)
 									{
 										//--- CORPSE FLAT ---
-										Draw_Model(144, world_translation, ViewMatrix, cam_to_ceil, 344, blck_level1_0 - 144);
+										Draw_Model(144, view_matrix, projection_matrix, cam_to_ceil, 344, blck_level1_0 - 144);
 									}	
 									//---
 									if(blck_level1_0 >= 148 && blck_level1_0 <= 151)
 									{
 										//--- CORPSE FLAT ---
-										Draw_Model(148, world_translation, ViewMatrix, cam_to_ceil, 348, blck_level1_0 - 148);
+										Draw_Model(148, view_matrix, projection_matrix, cam_to_ceil, 348, blck_level1_0 - 148);
 									}	
 									//---
 									if(blck_level1_0 >= 152 && blck_level1_0 <= 155)
 									{
 										//--- CORPSE STAND ---
-										Draw_Model(152, world_translation, ViewMatrix, cam_to_ceil, 352, blck_level1_0 - 152);
+										Draw_Model(152, view_matrix, projection_matrix, cam_to_ceil, 352, blck_level1_0 - 152);
 									}	
 									//---
 									if(blck_level1_0 >= 156 && blck_level1_0 <= 159)
 									{
 										//--- TOP LIGHT ---
-										Draw_Model(156, world_translation, ViewMatrix, cam_to_ceil, 356, blck_level1_0 - 156);
+										Draw_Model(156, view_matrix, projection_matrix, cam_to_ceil, 356, blck_level1_0 - 156);
 									}
 									
 									// End-of-level device. State is kept per tile in SxSy: X is a
@@ -353,19 +353,19 @@ namespace Blaster
 										if(blck_level1_0 - 160 == 3) bonuspos_add2 = new Vector3(0, 0 , dist);
 										if(blck_level1_0 - 160 == 0) bonuspos_add2 = new Vector3(-dist, 0 , 0);
 										//---
-										Draw_Model(160, world_translation, ViewMatrix, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - 160);
+										Draw_Model(160, view_matrix, projection_matrix, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - 160);
 										//---
-										Draw_Model(161, world_translation, ViewMatrix, ang, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - 160);
+										Draw_Model(161, view_matrix, projection_matrix, ang, cam_to_ceil + bonuspos_start, 360, blck_level1_0 - 160);
 										//---
-										Draw_Model(162, world_translation, ViewMatrix, cam_to_ceil + bonuspos_add2, 360, blck_level1_0 - 160);
+										Draw_Model(162, view_matrix, projection_matrix, cam_to_ceil + bonuspos_add2, 360, blck_level1_0 - 160);
 										//---
-										Draw_Model(163, world_translation, ViewMatrix, cam_to_ceil - bonuspos_add2, 360, blck_level1_0 - 160);
+										Draw_Model(163, view_matrix, projection_matrix, cam_to_ceil - bonuspos_add2, 360, blck_level1_0 - 160);
 									}
 									
 									if(blck_level1_0 >= 164 && blck_level1_0 <= 167)
 									{
 										//--- generator on ceiling ---
-										Draw_Model(164, world_translation, ViewMatrix, cam_to_ceil, 364, blck_level1_0 - 164);
+										Draw_Model(164, view_matrix, projection_matrix, cam_to_ceil, 364, blck_level1_0 - 164);
 									}
 									//---
 									if(blck_level1_0 >= 168 && blck_level1_0 <= 171)
@@ -377,7 +377,7 @@ namespace Blaster
 										temp_int2 = (G_Frame_Counter / 5) % 30;
 										if(temp_int2 == 0) temp_int = 135;
 										//---
-										Draw_Model(168, world_translation, ViewMatrix, cam_to_ceil, temp_int, blck_level1_0 - 168);
+										Draw_Model(168, view_matrix, projection_matrix, cam_to_ceil, temp_int, blck_level1_0 - 168);
 									}	
 									//---
 									if(blck_level1_0 >= 172 && blck_level1_0 <= 175)
@@ -420,74 +420,74 @@ namespace Blaster
 										///---
 										Vector3 bonuspos_start = new Vector3(0 , level_end_bonus.Y * 10F/200F, 0);
 										//---
-										Draw_Model(172, world_translation, ViewMatrix, cam_to_ceil + bonuspos_start, 372+blck_sw, blck_level1_0 - 172);
+										Draw_Model(172, view_matrix, projection_matrix, cam_to_ceil + bonuspos_start, 372+blck_sw, blck_level1_0 - 172);
 									}
 									//---
 									if(blck_level1_0 >= 176 && blck_level1_0 <= 179)
 									{
 										//--- smoke lights ---
-										Draw_Model(176, world_translation, ViewMatrix, cam_to_ceil, 376, blck_level1_0 - 176);
+										Draw_Model(176, view_matrix, projection_matrix, cam_to_ceil, 376, blck_level1_0 - 176);
 									}
 									//---
 									if(blck_level1_0 >= 180 && blck_level1_0 <= 183)
 									{
 										//--- toxic barrel ---
-										Draw_Model(180, world_translation, ViewMatrix, cam_to_ceil, 380, blck_level1_0 - 180);
+										Draw_Model(180, view_matrix, projection_matrix, cam_to_ceil, 380, blck_level1_0 - 180);
 									}
 									//---
 									if(blck_level1_0 >= 184 && blck_level1_0 <= 187)
 									{
 										//--- toxic barrel ---
-										Draw_Model(184, world_translation, ViewMatrix, cam_to_ceil, 380, blck_level1_0 - 184);
+										Draw_Model(184, view_matrix, projection_matrix, cam_to_ceil, 380, blck_level1_0 - 184);
 									}
 									//---
 									if(blck_level1_0 >= 188 && blck_level1_0 <= 191)
 									{
 										//--- toxic barrel ---
-										Draw_Model(188, world_translation, ViewMatrix, cam_to_ceil, 388, blck_level1_0 - 188);
-										Draw_Model(189, world_translation, ViewMatrix, cam_to_ceil, 166, blck_level1_0 - 188);
+										Draw_Model(188, view_matrix, projection_matrix, cam_to_ceil, 388, blck_level1_0 - 188);
+										Draw_Model(189, view_matrix, projection_matrix, cam_to_ceil, 166, blck_level1_0 - 188);
 									}
 									//---
 									if(blck_level1_0 >= 192 && blck_level1_0 <= 195)
 									{
 										//--- toxic barrel_1 ---
-										Draw_Model(192, world_translation, ViewMatrix, cam_to_ceil, 392, blck_level1_0 - 192);
+										Draw_Model(192, view_matrix, projection_matrix, cam_to_ceil, 392, blck_level1_0 - 192);
 									}
 									//---
 									if(blck_level1_0 >= 196 && blck_level1_0 <= 199)
 									{
 										//--- toxic barrel_1 ---
-										Draw_Model(196, world_translation, ViewMatrix, cam_to_ceil, 392, blck_level1_0 - 196);
+										Draw_Model(196, view_matrix, projection_matrix, cam_to_ceil, 392, blck_level1_0 - 196);
 									}
 									//---
 									if(blck_level1_0 >= 200 && blck_level1_0 <= 203)
 									{
 										//--- toxic barrel_1 ---
-										Draw_Model(200, world_translation, ViewMatrix, cam_to_ceil, 400, blck_level1_0 - 200);
+										Draw_Model(200, view_matrix, projection_matrix, cam_to_ceil, 400, blck_level1_0 - 200);
 									}
 									//---
 									if(blck_level1_0 >= 208 && blck_level1_0 <= 211)
 									{
 										//--- toxic barrel ---
-										Draw_Model(208, world_translation, ViewMatrix, cam_to_ceil, 408, blck_level1_0 - 208);
+										Draw_Model(208, view_matrix, projection_matrix, cam_to_ceil, 408, blck_level1_0 - 208);
 									}
 									//---
 									if(blck_level1_0 >= 212 && blck_level1_0 <= 215)
 									{
 										//--- toxic barrel ---
-										Draw_Model(212, world_translation, ViewMatrix, cam_to_ceil, 408, blck_level1_0 - 212);
+										Draw_Model(212, view_matrix, projection_matrix, cam_to_ceil, 408, blck_level1_0 - 212);
 									}
 									//---
 									if(blck_level1_0 >= 216 && blck_level1_0 <= 219)
 									{
 										//--- toxic barrel ---
-										Draw_Model(216, world_translation, ViewMatrix, cam_to_ceil, 408, blck_level1_0 - 216);
+										Draw_Model(216, view_matrix, projection_matrix, cam_to_ceil, 408, blck_level1_0 - 216);
 									}
 									//---
 									if(blck_level1_0 >= 220 && blck_level1_0 <= 223)
 									{
 										//--- toxic barrel ---
-										Draw_Model(220, world_translation, ViewMatrix, cam_to_ceil, 408, blck_level1_0 - 220);
+										Draw_Model(220, view_matrix, projection_matrix, cam_to_ceil, 408, blck_level1_0 - 220);
 									}
 							}
 
@@ -496,13 +496,13 @@ namespace Blaster
 							if(blck_level3_0 != 0)
 							{
 								//---
-								Draw_Model(10 , world_translation, ViewMatrix, cam_to_ceil + new Vector3(0, -2 , 0), 130  , true);
+								Draw_Model(10 , view_matrix, projection_matrix, cam_to_ceil + new Vector3(0, -2 , 0), 130  , true);
 							}
 							//-----------SPRITES-----------------
 							blck_level2_0 = Get_A_Block(x_pos_block, y_pos_block, 2);
 							if(blck_level2_0 != 0)
 							{
-								if(blck_level2_0 > 32) Draw_Model(131, world_translation, ViewMatrix, cam_to_ceil, 331, false);
+								if(blck_level2_0 > 32) Draw_Model(131, view_matrix, projection_matrix, cam_to_ceil, 331, false);
 								else
 								{
 									//--- sprite fire ---
@@ -546,7 +546,7 @@ namespace Blaster
 			Matrix temp_matrix = Matrix.CreateRotationY(-Player_Facing_Angle - MathHelper.ToRadians(180));
 			//---
 			world_rotation = Matrix.CreateFromYawPitchRoll(-Player_Facing_Angle, MathHelper.ToRadians(-Player_UpDown_Angle), 0);
-			world_translation = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Pos + world_rotation.Forward, world_rotation.Up);
+			view_matrix = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Pos + world_rotation.Forward, world_rotation.Up);
 			///---
 			draw_alpha = 1 + (float)Math.Sin(MathHelper.ToRadians(Player_Weapon_Recoil * 180));
 			draw_alpha *= 0.04F;
@@ -631,7 +631,7 @@ namespace Blaster
 					temp_matrix *= Matrix.CreateScale(0.021F + i/300F + Player_Weapon_Primary/100F);
 					temp_matrix *= Matrix.CreateTranslation(cam_to_ceil + world_rotation.Right * 0 + world_rotation.Down * 0.14F + temp_vector3);
 					//---
-					Draw_Model(9 , world_translation, ViewMatrix, temp_matrix, flash_texture, 0.62F * Player_Muzzle_Flashing);
+					Draw_Model(9 , view_matrix, projection_matrix, temp_matrix, flash_texture, 0.62F * Player_Muzzle_Flashing);
 				}
 				//---
 				GraphicsDevice.DepthStencilState = DepthStencilState.Default;
@@ -647,19 +647,19 @@ namespace Blaster
 			{
 				if(Player_Weapon_Primary == 1) 
 				{
-					Draw_Model(1 , world_translation, ViewMatrix, temp_matrix, 131, 1F);
-					Draw_Model(2 , world_translation, ViewMatrix, temp_matrix, 132, 1F);
-					Draw_Model(13 , world_translation, ViewMatrix, temp_matrix, 13, 1F * Player_Muzzle_Flashing);
+					Draw_Model(1 , view_matrix, projection_matrix, temp_matrix, 131, 1F);
+					Draw_Model(2 , view_matrix, projection_matrix, temp_matrix, 132, 1F);
+					Draw_Model(13 , view_matrix, projection_matrix, temp_matrix, 13, 1F * Player_Muzzle_Flashing);
 				}
 				else if(Player_Weapon_Primary == 2) 
 				{
-					Draw_Model(7 , world_translation, ViewMatrix, temp_matrix, 131, 1F);
-					Draw_Model(8 , world_translation, ViewMatrix, temp_matrix, 133, 1F);
+					Draw_Model(7 , view_matrix, projection_matrix, temp_matrix, 131, 1F);
+					Draw_Model(8 , view_matrix, projection_matrix, temp_matrix, 133, 1F);
 				}
 				else
 				{
-					Draw_Model(11 , world_translation, ViewMatrix, temp_matrix, 131, 1F);
-					Draw_Model(12 , world_translation, ViewMatrix, temp_matrix, 134, 1F);
+					Draw_Model(11 , view_matrix, projection_matrix, temp_matrix, 131, 1F);
+					Draw_Model(12 , view_matrix, projection_matrix, temp_matrix, 134, 1F);
 				}
 			}
 			
@@ -673,18 +673,18 @@ namespace Blaster
 		void Draw_3D_Particles()	
 		{
 			Matrix projection_matrix;
-			Matrix world_translation, world_rotation;
+			Matrix view_matrix, world_rotation;
 			//---
 			Vector3 cam_to_ceil = new Vector3(0, 0, 0);
 			Vector2 copy_temp_v2 = new Vector2(0, 0);
 			Vector3 copy_temp_v3 = new Vector3(0, 0, 0);
 			//---
 			projection_matrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60), GraphicsDevice.Viewport.AspectRatio, .1F, 200.0F);
-			world_translation = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Direction, new Vector3(0, 1, 0));
+			view_matrix = Matrix.CreateLookAt(G_Camera_Pos, G_Camera_Direction, new Vector3(0, 1, 0));
 			// The projection and view built above are overwritten here, so particles always share
 			// the level's camera matrices.
 			projection_matrix = G_Projection;
-			world_translation = G_View;
+			view_matrix = G_View;
 
 			int draw_sprite = 0;
 			int draw_sprite_temp = 0;
@@ -745,7 +745,7 @@ namespace Blaster
 							world_rotation *= Matrix.CreateScale(draw_size);
 							world_rotation *= Matrix.CreateTranslation(cam_to_ceil);
 							///---
-							Draw_Model(4 , world_translation, projection_matrix, world_rotation, draw_sprite_temp, Particle_Data[particle_item].AlphaValue);
+							Draw_Model(4 , view_matrix, projection_matrix, world_rotation, draw_sprite_temp, Particle_Data[particle_item].AlphaValue);
 						}
 					}
 				}

@@ -715,7 +715,7 @@ namespace Blaster
         private void Radar_SetData(Vector2 Coords)
         {
             // New blips are taken only while the countdown is zero.
-            if (G_Radar_SpingCountdown != 0) return;
+            if (G_Radar_PingCountdown != 0) return;
 
             int i = Radar_FindSpace();
 
@@ -776,7 +776,7 @@ namespace Blaster
 
                             spriteBatch.Draw(Textures[151], new Rectangle(ScrX + (int)V2.X - 8, ScrY + (int)V2.Y - 8, 16, 16), new Rectangle(0, 0, 110, 110), C);
                         }
-                        G_Radar_Values[i].Z = G_Radar_Values[i].Z - G_Radar_Faid_Speed;
+                        G_Radar_Values[i].Z = G_Radar_Values[i].Z - G_Radar_Fade_Speed;
                         // Once a blip has faded out, the slot is freed for Radar_FindSpace.
                         if (G_Radar_Values[i].Z <= 0) G_Radar_Values[i].Z = -1;
                     }

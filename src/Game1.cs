@@ -55,8 +55,6 @@ namespace Blaster
         private const int BADDIE_MAX_DATA = 200;
         private const float MAX_PLAYER_ANIM_WALK_FRAME = 16.0f;
         private const int C_MAP_BLOCK_SIZE = 64;
-        // World units per map block, the same 64 as the map's pixel blocks.
-        private const int LevelSize = 64;
         // Tiles across and down one 1280x720 screen, plus one for the part-tile at the edges.
         private const int G_MAP_X_PlusOneScreen = SCREEN_WIDTH_ACTUAL / C_MAP_BLOCK_SIZE + 1;
         private const int G_MAP_Y_PlusOneScreen = SCREEN_HEIGHT_ACTUAL / C_MAP_BLOCK_SIZE + 1;

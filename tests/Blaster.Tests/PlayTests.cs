@@ -282,7 +282,7 @@ namespace Blaster.Tests
             Assert.Equal(99f, Get<float>(game, "Player_Weapon_Ammo_Rifle"));
             Set(game, "GameStarting_Countdown", 0);
             run.Frame();
-            int clock = Get<int>(game, "G_GestionMode_Countdown");
+            int clock = Get<int>(game, "G_GestationMode_Countdown");
             int aliens = 0;
             for (int i = 0; i < 1500 && aliens == 0; i++)
             {
@@ -290,8 +290,8 @@ namespace Blaster.Tests
                 aliens = Get<int>(game, "G_Baddies_Count");
             }
             Assert.True(aliens > 0);
-            Assert.True(Get<int>(game, "G_GestionMode_Countdown") < clock);
-            Set(game, "G_GestionMode_Countdown", 1);
+            Assert.True(Get<int>(game, "G_GestationMode_Countdown") < clock);
+            Set(game, "G_GestationMode_Countdown", 1);
             run.Frame();
             Assert.Equal(140, run.State);
         }

@@ -50,7 +50,7 @@ namespace Blaster.Tests
             Assert.Equal(0, Get<int>(audio, "GameMusicOnOff"));
             Call(audio, "Music_SwapPaused");
             Call(audio, "Update");
-            Assert.True(Get<Cue>(audio, "GameMusic_CueID").IsPlaying);
+            Assert.True(Get<Cue>(audio, "GameMusic_Cue").IsPlaying);
         }
 
         [Fact]
