@@ -17,7 +17,7 @@ namespace Blaster
     {
         private void Block_CreateRemove_Electric_DOWN(int Block_Location_x, int Block_Location_y, int Block_Sw_Value)
         {
-            int num = 0;
+            int Solid_Tile = 0;
             if (Block_Sw_Value == 7)
             {
                 // For switch value 7 the barrier cycles on its own. It stays on for 17 of every 30
@@ -34,10 +34,10 @@ namespace Blaster
             }
             // The beam reaches at most 10 tiles and stops at the first solid layer-1 pixel. It
             // samples the centre of the tile's top edge.
-            for (int num2 = 0; num2 < 10; num2++)
+            for (int Step = 0; Step < 10; Step++)
             {
-                num = this.Check_Map_Value_Layer_1(Block_Location_x * 64 + 32, (Block_Location_y + 1 + num2) * 64);
-                if (num != 0)
+                Solid_Tile = this.Check_Map_Value_Layer_1(Block_Location_x * 64 + 32, (Block_Location_y + 1 + Step) * 64);
+                if (Solid_Tile != 0)
                 {
                     return;
                 }
@@ -45,18 +45,18 @@ namespace Blaster
                 {
                     // Tile 240 is the vertical beam and 0 clears it. Setting the tiles through
                     // layer 2 leaves layer-1 solids untouched.
-                    this.Set_A_Block(Block_Location_x, Block_Location_y + 1 + num2, 2, 240);
+                    this.Set_A_Block(Block_Location_x, Block_Location_y + 1 + Step, 2, 240);
                 }
                 else
                 {
-                    this.Set_A_Block(Block_Location_x, Block_Location_y + 1 + num2, 2, 0);
+                    this.Set_A_Block(Block_Location_x, Block_Location_y + 1 + Step, 2, 0);
                 }
             }
         }
 
         private void Block_CreateRemove_Electric_UP(int Block_Location_x, int Block_Location_y, int Block_Sw_Value)
         {
-            int num = 0;
+            int Solid_Tile = 0;
             if (Block_Sw_Value == 7)
             {
                 if ((this.G_Frame_Counter / 5 + Block_Location_x * 3) % 30 < 17)
@@ -68,27 +68,27 @@ namespace Blaster
                     Block_Sw_Value = 0;
                 }
             }
-            for (int num2 = 0; num2 < 10; num2++)
+            for (int Step = 0; Step < 10; Step++)
             {
-                num = this.Check_Map_Value_Layer_1(Block_Location_x * 64 + 32, (Block_Location_y - 1 - num2) * 64);
-                if (num != 0)
+                Solid_Tile = this.Check_Map_Value_Layer_1(Block_Location_x * 64 + 32, (Block_Location_y - 1 - Step) * 64);
+                if (Solid_Tile != 0)
                 {
                     return;
                 }
                 if (Block_Sw_Value != 0)
                 {
-                    this.Set_A_Block(Block_Location_x, Block_Location_y - 1 - num2, 2, 240);
+                    this.Set_A_Block(Block_Location_x, Block_Location_y - 1 - Step, 2, 240);
                 }
                 else
                 {
-                    this.Set_A_Block(Block_Location_x, Block_Location_y - 1 - num2, 2, 0);
+                    this.Set_A_Block(Block_Location_x, Block_Location_y - 1 - Step, 2, 0);
                 }
             }
         }
 
         private void Block_CreateRemove_Electric_RIGHT(int Block_Location_x, int Block_Location_y, int Block_Sw_Value)
         {
-            int num = 0;
+            int Solid_Tile = 0;
             if (Block_Sw_Value == 7)
             {
                 if ((this.G_Frame_Counter / 5 + Block_Location_x * 3) % 30 < 17)
@@ -100,10 +100,10 @@ namespace Blaster
                     Block_Sw_Value = 0;
                 }
             }
-            for (int num2 = 0; num2 < 10; num2++)
+            for (int Step = 0; Step < 10; Step++)
             {
-                num = this.Check_Map_Value_Layer_1((Block_Location_x + 1 + num2) * 64, Block_Location_y * 64 + 32);
-                if (num != 0)
+                Solid_Tile = this.Check_Map_Value_Layer_1((Block_Location_x + 1 + Step) * 64, Block_Location_y * 64 + 32);
+                if (Solid_Tile != 0)
                 {
                     return;
                 }
@@ -111,18 +111,18 @@ namespace Blaster
                 {
                     // Tile 241 is the horizontal beam, sampled at the middle of the left edge of
                     // each tile to the right.
-                    this.Set_A_Block(Block_Location_x + 1 + num2, Block_Location_y, 2, 241);
+                    this.Set_A_Block(Block_Location_x + 1 + Step, Block_Location_y, 2, 241);
                 }
                 else
                 {
-                    this.Set_A_Block(Block_Location_x + 1 + num2, Block_Location_y, 2, 0);
+                    this.Set_A_Block(Block_Location_x + 1 + Step, Block_Location_y, 2, 0);
                 }
             }
         }
 
         private void Block_CreateRemove_Electric_LEFT(int Block_Location_x, int Block_Location_y, int Block_Sw_Value)
         {
-            int num = 0;
+            int Solid_Tile = 0;
             if (Block_Sw_Value == 7)
             {
                 if ((this.G_Frame_Counter / 5 + Block_Location_x * 3) % 30 < 17)
@@ -134,43 +134,43 @@ namespace Blaster
                     Block_Sw_Value = 0;
                 }
             }
-            for (int num2 = 0; num2 < 10; num2++)
+            for (int Step = 0; Step < 10; Step++)
             {
                 // Samples the left edge of each tile further left. Beam tiles on layer 2 do not
                 // stop this probe.
-                num = this.Check_Map_Value_Layer_1((Block_Location_x - 1 - num2) * 64, Block_Location_y * 64 + 32);
-                if (num != 0)
+                Solid_Tile = this.Check_Map_Value_Layer_1((Block_Location_x - 1 - Step) * 64, Block_Location_y * 64 + 32);
+                if (Solid_Tile != 0)
                 {
                     return;
                 }
                 if (Block_Sw_Value != 0)
                 {
-                    this.Set_A_Block(Block_Location_x - 1 - num2, Block_Location_y, 2, 241);
+                    this.Set_A_Block(Block_Location_x - 1 - Step, Block_Location_y, 2, 241);
                 }
                 else
                 {
-                    this.Set_A_Block(Block_Location_x - 1 - num2, Block_Location_y, 2, 0);
+                    this.Set_A_Block(Block_Location_x - 1 - Step, Block_Location_y, 2, 0);
                 }
             }
         }
 
         private void Draw_A_Block_Mini(int Image, int Screen_X, int Screen_Y, Color Block_Color, int LayerSetToUse, int ScaleSize)
         {
-            int num = Image % 16;
-            int num2 = Image / 16;
+            int Sheet_Column = Image % 16;
+            int Sheet_Row = Image / 16;
             this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null);
             // Layer sets lie 10 texture slots apart from index 40, and the graphics set picks a
             // slot within each group.
-            this.spriteBatch.Draw(this.Textures[40 + this.G_GraphicsSet_InUse + LayerSetToUse * 10], new Rectangle(Screen_X, Screen_Y, ScaleSize, ScaleSize), new Rectangle(num * 64, num2 * 64, 64, 64), Block_Color);
+            this.spriteBatch.Draw(this.Textures[40 + this.G_GraphicsSet_InUse + LayerSetToUse * 10], new Rectangle(Screen_X, Screen_Y, ScaleSize, ScaleSize), new Rectangle(Sheet_Column * 64, Sheet_Row * 64, 64, 64), Block_Color);
             this.spriteBatch.End();
         }
 
         private void Draw_A_Block(int Image, int Screen_X, int Screen_Y, Color Block_Color, int LayerSetToUse)
         {
-            int num = Image % 16;
-            int num2 = Image / 16;
+            int Sheet_Column = Image % 16;
+            int Sheet_Row = Image / 16;
             this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null);
-            this.spriteBatch.Draw(this.Textures[40 + this.G_GraphicsSet_InUse + LayerSetToUse * 10], new Rectangle(Screen_X, Screen_Y, 64, 64), new Rectangle(num * 64, num2 * 64, 64, 64), Block_Color);
+            this.spriteBatch.Draw(this.Textures[40 + this.G_GraphicsSet_InUse + LayerSetToUse * 10], new Rectangle(Screen_X, Screen_Y, 64, 64), new Rectangle(Sheet_Column * 64, Sheet_Row * 64, 64, 64), Block_Color);
             this.spriteBatch.End();
         }
 
@@ -188,16 +188,16 @@ namespace Blaster
             {
                 Image += (this.G_Frame_Counter / 6 + By) % 16;
             }
-            int num = Image % 16;
-            int num2 = Image / 16;
+            int Sheet_Column = Image % 16;
+            int Sheet_Row = Image / 16;
             // Images 128 and 129 slide open while the player is within 64 px of the tile centre
             // and close otherwise. They move one frame every other 15-frame period, within frames
             // 0-16, and the frame is stored as Sx on the cell.
             if (Image == 128 || Image == 129)
             {
                 Vector2 blockSxSy = this.GetBlock_SxSy(Bx * 64, By * 64);
-                float num3 = (new Vector2(this.Player_X, this.Player_Y) - new Vector2(Bx * 64 + 32, By * 64 + 32)).Length();
-                if (num3 < 64f)
+                float Player_Distance = (new Vector2(this.Player_X, this.Player_Y) - new Vector2(Bx * 64 + 32, By * 64 + 32)).Length();
+                if (Player_Distance < 64f)
                 {
                     if (this.G_Frame_Counter / 15 % 2 == 0)
                     {
@@ -220,19 +220,19 @@ namespace Blaster
                     }
                 }
                 this.SetBlock_SxSy(Bx * 64, By * 64, blockSxSy);
-                num = (int)blockSxSy.X;
-                num2 = 0;
+                Sheet_Column = (int)blockSxSy.X;
+                Sheet_Row = 0;
                 if (Image == 128)
                 {
-                    num2 = 1;
+                    Sheet_Row = 1;
                 }
             }
             if (Image == 136)
             {
                 // Image 136 loops 7 frames on atlas row 4, changing frame every 8 frames.
                 Image = this.G_Frame_Counter / 8 % 7;
-                num = Image;
-                num2 = 4;
+                Sheet_Column = Image;
+                Sheet_Row = 4;
             }
             // Image 242 uses atlas row 12. When its switch is on it plays frames 0-3; when off it
             // plays frames 4-15.
@@ -246,11 +246,11 @@ namespace Blaster
                 {
                     Image = (this.G_Frame_Counter / 6 % 12 + 4);
                 }
-                num = Image % 16;
-                num2 = 12;
+                Sheet_Column = Image % 16;
+                Sheet_Row = 12;
             }
             this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null);
-            this.spriteBatch.Draw(this.Textures[73 + this.G_GraphicsSet_InUse], new Rectangle(Screen_X, Screen_Y, 64, 64), new Rectangle(num * 64, num2 * 64, 64, 64), Block_Color);
+            this.spriteBatch.Draw(this.Textures[73 + this.G_GraphicsSet_InUse], new Rectangle(Screen_X, Screen_Y, 64, 64), new Rectangle(Sheet_Column * 64, Sheet_Row * 64, 64, 64), Block_Color);
             this.spriteBatch.End();
         }
 
@@ -291,10 +291,10 @@ namespace Blaster
             }
             // Bobs the pickup up and down by 4 px, completing one full sine cycle every 60 frames.
             Screen_Y = Screen_Y - 4 + (int)(4.0 * Math.Sin(MathHelper.ToRadians(this.G_Frame_Counter * 6)));
-            int num = Image % 16;
-            int num2 = Image / 16;
+            int Sheet_Column = Image % 16;
+            int Sheet_Row = Image / 16;
             this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null);
-            this.spriteBatch.Draw(this.Textures[70], new Rectangle(Screen_X, Screen_Y, 64, 64), new Rectangle(num * 64, num2 * 64, 64, 64), Block_Color);
+            this.spriteBatch.Draw(this.Textures[70], new Rectangle(Screen_X, Screen_Y, 64, 64), new Rectangle(Sheet_Column * 64, Sheet_Row * 64, 64, 64), Block_Color);
             this.spriteBatch.End();
         }
 
@@ -333,7 +333,7 @@ namespace Blaster
                 BinaryReader binaryReader = new BinaryReader(input);
                 try
                 {
-                    long num = 0L;
+                    long Cell_Value = 0L;
                     this.Map_Area_Maxs = new Vector2(0f, 0f);
                     this.Map_Area_Mins = new Vector2(999f, 999f);
                     for (int i = 0; i < 239; i++)
@@ -344,13 +344,13 @@ namespace Blaster
                             // writes them in the same order, so the two methods must change
                             // together. A short file throws, and the method then returns false,
                             // but rows already read stay in Map_Data.
-                            num = binaryReader.ReadInt64();
-                            this.Map_Data[j, i] = num;
+                            Cell_Value = binaryReader.ReadInt64();
+                            this.Map_Data[j, i] = Cell_Value;
                             // Bits 0-23 of the cell hold the tile layers. Any tile outside rows
                             // 0-2 widens the bounds, so the top three rows never count toward the
                             // playable area. The mins start at 999 and the maxs at 0, which leaves
                             // them inverted when the map is empty.
-                            if ((num & 16777215L) != 0L & i > 2)
+                            if ((Cell_Value & 16777215L) != 0L & i > 2)
                             {
                                 if (j < this.Map_Area_Mins.X)
                                 {
@@ -403,7 +403,7 @@ namespace Blaster
                 BinaryWriter binaryWriter = new BinaryWriter(output);
                 try
                 {
-                    int num = 0;
+                    int Cells_Written = 0;
                     long value = 0L;
                     for (int i = 0; i < 239; i++)
                     {
@@ -411,7 +411,7 @@ namespace Blaster
                         {
                             value = this.Map_Data[j, i];
                             binaryWriter.Write(value);
-                            num++;
+                            Cells_Written++;
                         }
                     }
                     binaryWriter.Close();
@@ -456,16 +456,16 @@ namespace Blaster
 
         private int Check_Map_Collision_RadiusArea(Vector2 Check_px_py, float RadiusToCheck)
         {
-            for (int num = 0; num < 360; num += 10)
+            for (int Angle = 0; Angle < 360; Angle += 10)
             {
                 // The sample ring uses sin(deg*r/2) with no factor on the outside, so every offset
                 // lies within 1 px of the point. RadiusToCheck changes the angle, not the
                 // distance.
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck / 2f), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck / 2f))) != 0)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(Angle) * RadiusToCheck / 2f), (float)Math.Cos(MathHelper.ToRadians(Angle) * RadiusToCheck / 2f))) != 0)
                 {
                     return 1;
                 }
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck))) != 0)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(Angle) * RadiusToCheck), (float)Math.Cos(MathHelper.ToRadians(Angle) * RadiusToCheck))) != 0)
                 {
                     return 1;
                 }
@@ -476,13 +476,13 @@ namespace Blaster
         private int Check_Map_Collision_RadiusArea(Vector2 Check_px_py, float RadiusToCheck, int ImageToTest)
         {
             // Same as above, but tests 360 one-degree steps and hits only on the given tile index.
-            for (int num = 0; num < 360; num++)
+            for (int Angle = 0; Angle < 360; Angle++)
             {
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck / 2f), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck / 2f))) == ImageToTest)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(Angle) * RadiusToCheck / 2f), (float)Math.Cos(MathHelper.ToRadians(Angle) * RadiusToCheck / 2f))) == ImageToTest)
                 {
                     return 1;
                 }
-                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(num) * RadiusToCheck), (float)Math.Cos(MathHelper.ToRadians(num) * RadiusToCheck))) == ImageToTest)
+                if (this.Check_Map_Collision(Check_px_py + new Vector2((float)Math.Sin(MathHelper.ToRadians(Angle) * RadiusToCheck), (float)Math.Cos(MathHelper.ToRadians(Angle) * RadiusToCheck))) == ImageToTest)
                 {
                     return 1;
                 }
@@ -502,99 +502,99 @@ namespace Blaster
 
         public int Check_Map_Collision(int Check_px, int Check_py)
         {
-            int num = 0;
-            int num2 = Check_px / 64;
-            int num3 = Check_py / 64;
-            if (num2 < 0 | num3 < 0)
+            int Color_Sum = 0;
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return 0;
             }
-            if (num2 >= MAP_WIDTH | num3 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return 0;
             }
             // The mask keeps the low byte, the layer-1 tile index, from 0 to 255, whatever the
             // pickup byte (bits 24-31) and the NG byte hold.
-            int num4 = (int)(this.Map_Data[num2, num3] & 255L);
-            if (num4 == 0)
+            int Tile_Image = (int)(this.Map_Data[Block_x, Block_y] & 255L);
+            if (Tile_Image == 0)
             {
                 return 0;
             }
             // Tiles 160-163 and 172-175 stop colliding once their Sy value reaches 120. This lets
             // these blocks be passed through in that state.
-            if (num4 >= 160 & num4 <= 163)
+            if (Tile_Image >= 160 & Tile_Image <= 163)
             {
-                Vector2 blockSxSy = this.GetBlock_SxSy(num2 * 64, num3 * 64);
+                Vector2 blockSxSy = this.GetBlock_SxSy(Block_x * 64, Block_y * 64);
                 if (blockSxSy.Y >= 120f)
                 {
                     return 0;
                 }
             }
-            if (num4 >= 172 & num4 <= 175)
+            if (Tile_Image >= 172 & Tile_Image <= 175)
             {
-                Vector2 blockSxSy2 = this.GetBlock_SxSy(num2 * 64, num3 * 64);
+                Vector2 blockSxSy2 = this.GetBlock_SxSy(Block_x * 64, Block_y * 64);
                 if (blockSxSy2.Y >= 120f)
                 {
                     return 0;
                 }
             }
-            int num5 = Check_px % 64;
-            int num6 = Check_py % 64;
+            int Pixel_x = Check_px % 64;
+            int Pixel_y = Check_py % 64;
             // Finds the texel inside the 16-column tile atlas. For example, tile 35 at pixel
             // offset (10, 5) reads atlas pixel (3*64+10, 2*64+5) = (202, 133).
-            int num7 = num4 % 16 * 64 + num5;
-            int num8 = num4 / 16 * 64 + num6;
-            if (num7 < 0 | num8 < 0)
+            int Atlas_x = Tile_Image % 16 * 64 + Pixel_x;
+            int Atlas_y = Tile_Image / 16 * 64 + Pixel_y;
+            if (Atlas_x < 0 | Atlas_y < 0)
             {
                 return 0;
             }
-            Color color = this.Block_ColorData[num7, num8];
+            Color color = this.Block_ColorData[Atlas_x, Atlas_y];
             // A texel counts as solid when its RGB sum is nonzero, so pure black pixels never
             // collide, whatever their alpha.
-            num = color.R + color.G + color.B;
-            if (num > 0)
+            Color_Sum = color.R + color.G + color.B;
+            if (Color_Sum > 0)
             {
-                return num4;
+                return Tile_Image;
             }
             return 0;
         }
 
         private int Check_Map_Value_Layer_1(int Check_px, int Check_py)
         {
-            int num = 0;
-            int num2 = Check_px / 64;
-            int num3 = Check_py / 64;
-            if (num2 < 0 | num3 < 0)
+            int Color_Sum = 0;
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return 0;
             }
-            if (num2 >= MAP_WIDTH | num3 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return 0;
             }
-            int num4 = (int)(this.Map_Data[num2, num3] & 255L);
-            if (num4 == 0)
+            int Tile_Image = (int)(this.Map_Data[Block_x, Block_y] & 255L);
+            if (Tile_Image == 0)
             {
                 return 0;
             }
-            // The mask above already keeps num4 below 256, so this test can never pass.
-            if (num4 >= 256)
+            // The mask above already keeps Tile_Image below 256, so this test can never pass.
+            if (Tile_Image >= 256)
             {
                 return 0;
             }
-            int num5 = Check_px % 64;
-            int num6 = Check_py % 64;
-            int num7 = num4 % 16 * 64 + num5;
-            int num8 = num4 / 16 * 64 + num6;
-            if (num7 < 0 | num8 < 0)
+            int Pixel_x = Check_px % 64;
+            int Pixel_y = Check_py % 64;
+            int Atlas_x = Tile_Image % 16 * 64 + Pixel_x;
+            int Atlas_y = Tile_Image / 16 * 64 + Pixel_y;
+            if (Atlas_x < 0 | Atlas_y < 0)
             {
                 return 0;
             }
-            Color color = this.Block_ColorData[num7, num8];
-            num = color.R + color.G + color.B;
-            if (num > 0)
+            Color color = this.Block_ColorData[Atlas_x, Atlas_y];
+            Color_Sum = color.R + color.G + color.B;
+            if (Color_Sum > 0)
             {
-                return num4;
+                return Tile_Image;
             }
             return 0;
         }
@@ -606,32 +606,32 @@ namespace Blaster
 
         private int Check_PickUp_Collision(int Check_px, int Check_py)
         {
-            int num = 0;
-            int num2 = Check_px / 64;
-            int num3 = Check_py / 64;
-            if (num2 < 0 | num3 < 0)
+            int PickUp_Image = 0;
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return 0;
             }
-            if (num2 >= MAP_WIDTH | num3 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return 0;
             }
             long mapLayerValue;
-            long num4 = mapLayerValue = this.Map_Data[num2, num3];
+            long Cell_Value = mapLayerValue = this.Map_Data[Block_x, Block_y];
             // Bits 24-31 hold the pickup id. A nonzero id marks the cell as holding a pickup.
-            num = (int)(mapLayerValue >> 24);
-            num &= 255;
-            if (num == 0)
+            PickUp_Image = (int)(mapLayerValue >> 24);
+            PickUp_Image &= 255;
+            if (PickUp_Image == 0)
             {
                 return 0;
             }
             // Clears the pickup byte and the whole high half, so the cell's Sx, Sy, Sw and NG
             // state are reset along with the pickup. The pickup is consumed before its effect is
             // applied, which means it is granted only once.
-            num4 &= 16777215L;
-            this.Map_Data[num2, num3] = num4;
-            if (num == 1)
+            Cell_Value &= 16777215L;
+            this.Map_Data[Block_x, Block_y] = Cell_Value;
+            if (PickUp_Image == 1)
             {
                 // Fuel is set straight to full rather than added to, so the clamp below never
                 // takes effect.
@@ -641,7 +641,7 @@ namespace Blaster
                     this.Player_Fuel = 1f;
                 }
             }
-            if (num == 16)
+            if (PickUp_Image == 16)
             {
                 this.Player_Health += 35f;
                 if (this.Player_Health > 100f)
@@ -649,7 +649,7 @@ namespace Blaster
                     this.Player_Health = 100f;
                 }
             }
-            if (num == 64)
+            if (PickUp_Image == 64)
             {
                 this.Player_Weapon_Ammo_Rifle += 50f;
                 if (this.Player_Weapon_Ammo_Rifle > 100f)
@@ -658,7 +658,7 @@ namespace Blaster
                 }
                 this.Player_Weapon_Primary = 2;
             }
-            if (num == 80)
+            if (PickUp_Image == 80)
             {
                 this.Player_Weapon_Ammo_Rifle += 30f;
                 if (this.Player_Weapon_Ammo_Rifle > 100f)
@@ -668,7 +668,7 @@ namespace Blaster
                 this.Player_Weapon_Primary = 1;
                 this.Player_Weapon_BulletType = 1;
             }
-            if (num == 81)
+            if (PickUp_Image == 81)
             {
                 this.Player_Score_Gained += 50;
                 this.Player_Weapon_Ammo_Rifle += 30f;
@@ -679,7 +679,7 @@ namespace Blaster
                 this.Player_Weapon_Primary = 1;
                 this.Player_Weapon_BulletType = 2;
             }
-            if (num == 82)
+            if (PickUp_Image == 82)
             {
                 this.Player_Score_Gained += 50;
                 this.Player_Weapon_Ammo_Rifle += 30f;
@@ -690,7 +690,7 @@ namespace Blaster
                 this.Player_Weapon_Primary = 1;
                 this.Player_Weapon_BulletType = 3;
             }
-            if (num == 128)
+            if (PickUp_Image == 128)
             {
                 this.G_Total_Pickups_DNA++;
                 // DNA fully restores health and shield and counts toward G_Total_Pickups_DNA.
@@ -703,7 +703,7 @@ namespace Blaster
             }
             // The sound plays for every pickup id, including ids that have no effect above.
             this.GameAudio.Play(Audio.GAME_COLLECT_1);
-            return num;
+            return PickUp_Image;
         }
 
         /// <summary>
@@ -717,20 +717,20 @@ namespace Blaster
             this.G_Total_Pickups_DNA_StartAmount = 0;
             this.G_Total_Pickups_Crystals = 0;
             this.G_Total_Pickups_DNA = 0;
-            int num = 0;
-            long num2 = 0L;
+            int PickUp_Image = 0;
+            long Cell_Value = 0L;
             for (int i = 0; i < MAP_HEIGHT; i++)
             {
                 for (int j = 0; j < MAP_WIDTH; j++)
                 {
-                    num2 = this.Map_Data[j, i];
-                    num = (int)(num2 >> 24);
-                    num &= 255;
-                    if (num == 112)
+                    Cell_Value = this.Map_Data[j, i];
+                    PickUp_Image = (int)(Cell_Value >> 24);
+                    PickUp_Image &= 255;
+                    if (PickUp_Image == 112)
                     {
                         this.G_Total_Pickups_Crystals_StartAmount++;
                     }
-                    if (num == 128)
+                    if (PickUp_Image == 128)
                     {
                         this.G_Total_Pickups_DNA_StartAmount++;
                     }
@@ -741,36 +741,36 @@ namespace Blaster
         public void SetBlock_SxSy(int Check_px, int Check_py, Vector2 SxSy)
         {
             long mapLayerValue = 0L;
-            int num = Check_px / 64;
-            int num2 = Check_py / 64;
-            if (num < 0 | num2 < 0)
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return;
             }
-            if (num >= MAP_WIDTH | num2 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return;
             }
-            mapLayerValue = this.Map_Data[num, num2];
+            mapLayerValue = this.Map_Data[Block_x, Block_y];
             // The 64-bit cell is split into two 32-bit halves so the low half (tile and pickup
             // bytes) passes through unchanged while only the high half is edited.
-            uint num3 = (uint)mapLayerValue;
-            uint num4 = (uint)(mapLayerValue >> 32);
+            uint Low_Half = (uint)mapLayerValue;
+            uint High_Half = (uint)(mapLayerValue >> 32);
             // Keeps the top byte (NG) and the low byte (Sw) of the high half and clears the middle
             // two bytes, which hold Sx and Sy.
-            num4 = (uint)((long)num4 & 4278190335L);
+            High_Half = (uint)((long)High_Half & 4278190335L);
             // Sx goes into bits 16-23 of the high half. Values above 255 are not masked and carry
             // into the NG byte, so callers keep Sx within 0-255; the door animation keeps it
             // between 0 and 16.
-            num4 += (uint)SxSy.X << 16;
+            High_Half += (uint)SxSy.X << 16;
             // Sy goes into bits 8-15 of the high half. Values above 255 carry into Sx.
-            num4 += (uint)SxSy.Y << 8;
-            mapLayerValue = (long)((ulong)num4);
+            High_Half += (uint)SxSy.Y << 8;
+            mapLayerValue = (long)((ulong)High_Half);
             mapLayerValue <<= 32;
             // The low half is added back as an unsigned value, so its bit 31 cannot sign-extend
             // into the high half.
-            mapLayerValue += (long)((ulong)num3);
-            this.Map_Data[num, num2] = mapLayerValue;
+            mapLayerValue += (long)((ulong)Low_Half);
+            this.Map_Data[Block_x, Block_y] = mapLayerValue;
         }
 
         public Vector2 GetBlock_SxSy(float Check_px, float Check_py)
@@ -780,23 +780,23 @@ namespace Blaster
 
         public Vector2 GetBlock_SxSy(int Check_px, int Check_py)
         {
-            long num = 0L;
-            int num2 = Check_px / 64;
-            int num3 = Check_py / 64;
-            if (num2 < 0 | num3 < 0)
+            long Cell_Value = 0L;
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return new Vector2(0f, 0f);
             }
-            if (num2 >= MAP_WIDTH | num3 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return new Vector2(0f, 0f);
             }
-            num = this.Map_Data[num2, num3];
-            num >>= 32;
+            Cell_Value = this.Map_Data[Block_x, Block_y];
+            Cell_Value >>= 32;
             return new Vector2(0f, 0f)
             {
-                X = (float)((num & 16711680L) >> 16),
-                Y = (float)((num & 65280L) >> 8)
+                X = (float)((Cell_Value & 16711680L) >> 16),
+                Y = (float)((Cell_Value & 65280L) >> 8)
             };
         }
 
@@ -807,20 +807,20 @@ namespace Blaster
 
         public int GetBlock_Sw(int Check_px, int Check_py)
         {
-            long num = 0L;
-            int num2 = Check_px / 64;
-            int num3 = Check_py / 64;
-            if (num2 < 0 | num3 < 0)
+            long Cell_Value = 0L;
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return 0;
             }
-            if (num2 >= MAP_WIDTH | num3 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return 0;
             }
-            num = this.Map_Data[num2, num3];
-            num >>= 32;
-            return (int)(num & 255L);
+            Cell_Value = this.Map_Data[Block_x, Block_y];
+            Cell_Value >>= 32;
+            return (int)(Cell_Value & 255L);
         }
 
         public void SetBlock_Sw(float Check_px, float Check_py, int Sw_Value)
@@ -831,72 +831,72 @@ namespace Blaster
         public void SetBlock_Sw(int Check_px, int Check_py, int Sw_Value)
         {
             long mapLayerValue = 0L;
-            int num = Check_px / 64;
-            int num2 = Check_py / 64;
-            if (num < 0 | num2 < 0)
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return;
             }
-            if (num >= MAP_WIDTH | num2 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return;
             }
-            mapLayerValue = this.Map_Data[num, num2];
-            uint num3 = (uint)mapLayerValue;
-            uint num4 = (uint)(mapLayerValue >> 32);
+            mapLayerValue = this.Map_Data[Block_x, Block_y];
+            uint Low_Half = (uint)mapLayerValue;
+            uint High_Half = (uint)(mapLayerValue >> 32);
             // Clears only the low byte of the high half, which is bits 32-39 of the cell. Sw
             // values above 255 carry into Sy.
-            num4 = (uint)((long)num4 & 4294967040L);
-            num4 += (uint)Sw_Value;
-            mapLayerValue = (long)((ulong)num4);
+            High_Half = (uint)((long)High_Half & 4294967040L);
+            High_Half += (uint)Sw_Value;
+            mapLayerValue = (long)((ulong)High_Half);
             mapLayerValue <<= 32;
-            mapLayerValue += (long)((ulong)num3);
-            this.Map_Data[num, num2] = mapLayerValue;
+            mapLayerValue += (long)((ulong)Low_Half);
+            this.Map_Data[Block_x, Block_y] = mapLayerValue;
         }
 
         public int GetBlock_NG(int Check_px, int Check_py)
         {
-            long num = 0L;
-            int num2 = Check_px / 64;
-            int num3 = Check_py / 64;
-            if (num2 < 0 | num3 < 0)
+            long Cell_Value = 0L;
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return 0;
             }
-            if (num2 >= MAP_WIDTH | num3 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return 0;
             }
-            num = this.Map_Data[num2, num3];
-            num >>= 32;
+            Cell_Value = this.Map_Data[Block_x, Block_y];
+            Cell_Value >>= 32;
             // The mask selects bits 56-63 of the cell, shifted down to 0-255.
-            return (int)((num & 4278190080L) >> 24);
+            return (int)((Cell_Value & 4278190080L) >> 24);
         }
 
         public void SetBlock_NG(int Check_px, int Check_py, int NG_Value)
         {
             long mapLayerValue = 0L;
-            int num = Check_px / 64;
-            int num2 = Check_py / 64;
-            if (num < 0 | num2 < 0)
+            int Block_x = Check_px / 64;
+            int Block_y = Check_py / 64;
+            if (Block_x < 0 | Block_y < 0)
             {
                 return;
             }
-            if (num >= MAP_WIDTH | num2 >= MAP_HEIGHT)
+            if (Block_x >= MAP_WIDTH | Block_y >= MAP_HEIGHT)
             {
                 return;
             }
-            mapLayerValue = this.Map_Data[num, num2];
-            uint num3 = (uint)mapLayerValue;
-            uint num4 = (uint)(mapLayerValue >> 32);
-            num4 = (uint)((long)num4 & 16777215L);
+            mapLayerValue = this.Map_Data[Block_x, Block_y];
+            uint Low_Half = (uint)mapLayerValue;
+            uint High_Half = (uint)(mapLayerValue >> 32);
+            High_Half = (uint)((long)High_Half & 16777215L);
             // NG goes into the top byte of the cell. Only the low 8 bits of NG_Value survive the
             // shift.
-            num4 += (uint)(NG_Value << 24);
-            mapLayerValue = (long)((ulong)num4);
+            High_Half += (uint)(NG_Value << 24);
+            mapLayerValue = (long)((ulong)High_Half);
             mapLayerValue <<= 32;
-            mapLayerValue += (long)((ulong)num3);
-            this.Map_Data[num, num2] = mapLayerValue;
+            mapLayerValue += (long)((ulong)Low_Half);
+            this.Map_Data[Block_x, Block_y] = mapLayerValue;
         }
 
         /// <summary>
