@@ -582,7 +582,7 @@ namespace Blaster
             Components.Add(new GamerServicesComponent(this));
 
 #if WINDOWS
-            Player_SaveGameData = new Blaster.Game1.SaveGameData();
+            Player_SaveGameData = new SaveGameData();
 #endif
         }
 

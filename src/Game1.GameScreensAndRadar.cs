@@ -473,8 +473,8 @@ namespace Blaster
             {
                 // The loading text jumps to a random offset of 0..180 pixels in steps of 20 on
                 // each frame.
-                G_Draw_LoadingScreen.X = (float)G_Random.Next(0, 10) * 20;
-                G_Draw_LoadingScreen.Y = (float)G_Random.Next(0, 10) * 20;
+                G_Draw_LoadingScreen.X = G_Random.Next(0, 10) * 20;
+                G_Draw_LoadingScreen.Y = G_Random.Next(0, 10) * 20;
             }
 
 

@@ -942,7 +942,7 @@ namespace Blaster
         {
             for (int i = 0; i < BADDIE_MAX_DATA; i++)
             {
-                this.Baddie_Data[i] = new Game1.Class_Baddies();
+                this.Baddie_Data[i] = new Class_Baddies();
             }
         }
 
@@ -958,7 +958,7 @@ namespace Blaster
                     // also in range.
                     if (vector.Length() < 64f)
                     {
-                        this.Baddie_Data[i] = new Game1.Class_Baddies();
+                        this.Baddie_Data[i] = new Class_Baddies();
                         return;
                     }
                 }

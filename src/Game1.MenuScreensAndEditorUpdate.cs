@@ -364,7 +364,7 @@ namespace Blaster
             GraphicsDevice.Clear(Color.SlateGray);
 
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null);
-            spriteBatch.Draw(Textures[103], new Rectangle(0, 0, Game1.SCREEN_WIDTH_ACTUAL, Game1.SCREEN_HEIGHT_ACTUAL), null, Color.White);
+            spriteBatch.Draw(Textures[103], new Rectangle(0, 0, SCREEN_WIDTH_ACTUAL, SCREEN_HEIGHT_ACTUAL), null, Color.White);
 
             // Weapon art is 1-based, two 512x196 cells per row, starting at y 450. For example,
             // weapon 3 reads from (0, 646).

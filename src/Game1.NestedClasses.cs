@@ -382,7 +382,7 @@ namespace Blaster
 				int i = FindSpace();
 				BubbleData[i].Bubble_Item_REF = REF_Item;
 				BubbleData[i].Distance = Distance;
-			}// end SetBubbleValue
+			}// end SetDataValue
 
 
 			/// <summary>
@@ -428,7 +428,7 @@ namespace Blaster
 				}
 				
 
-			}// end SortParticles
+			}// end SortBubbleData
 
 			/// <summary>
 			/// Find Free Space

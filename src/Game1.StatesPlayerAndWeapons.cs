@@ -144,7 +144,7 @@ namespace Blaster
             }
         }
 
-        #endregion \""GAME OVER"
+        #endregion " GAME OVER "
         #region " BOSS WIN"
         public void Update_GAME_STATE_GAME_COMPLETED()
         {
@@ -168,7 +168,7 @@ namespace Blaster
 
         }
 
-        #endregion \""GAME OVER"
+        #endregion " BOSS WIN"
         #region " END OF LEVEL"
         public void Update_GAME_STATE_GAME_ENDOFLEVEL()
         {
@@ -240,7 +240,7 @@ namespace Blaster
                 if (G_GameLevel > G_MAX_GAMELEVEL) { G_GameLevel = 1; Game_State = GAME_STATE_GAME_COMPLETED; }
             }
         }
-        #endregion \""END OF LEVEL BONUS"
+        #endregion " END OF LEVEL"
         #region " POST EFFECT "
         private Color[,] TextureTo2DArray(Texture2D texture)
         {

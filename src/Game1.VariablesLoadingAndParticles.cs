@@ -268,7 +268,7 @@ namespace Blaster
 			HUD_Damage_GameInit();
 
 			//Initialize the audio class
-			GameAudio = new Game1.Audio() ;
+			GameAudio = new Audio() ;
 			GameAudio.Init();
 
 			// The map is sized once from MAP_WIDTH by MAP_HEIGHT; level loads must fit inside
@@ -293,7 +293,7 @@ namespace Blaster
 			Radar_ClearData();
 
 			// bubble sort thing for the particles
-			G_BubbleSort_Particles = new Game1.Class_BubbleSort() ;
+			G_BubbleSort_Particles = new Class_BubbleSort() ;
 			G_BubbleSort_Particles.Init();
 
 			base.Initialize();
@@ -667,7 +667,7 @@ namespace Blaster
                     // The origin 32,32 is the centre of a 64x64 source cell, so rotation and
                     // flipping happen about the sprite's middle, and the particle's coordinates
                     // mark its centre.
-                    spriteBatch.Draw(Textures[L] , new Microsoft.Xna.Framework.Rectangle(X , Y , Draw_Width , Draw_Height) , new Microsoft.Xna.Framework.Rectangle( TX , TY , TW , TH ) , ParticleLit , R , new Vector2( 32f, 32f ) , Flip , 0f);
+                    spriteBatch.Draw(Textures[L] , new Rectangle(X , Y , Draw_Width , Draw_Height) , new Rectangle( TX , TY , TW , TH ) , ParticleLit , R , new Vector2( 32f, 32f ) , Flip , 0f);
                 }
             }//end if less than max for loop
 
